@@ -84,7 +84,7 @@ public abstract class APIData
             
         }
 
-        var request = UnityWebRequest.Post("https://server.example/spagun/API/Service.php", form);
+        var request = UnityWebRequest.Post(NetworkDefine.SERVER_URL, form);
         request.downloadHandler = new DownloadHandlerBuffer();
 
         //通信中

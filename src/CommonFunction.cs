@@ -53,7 +53,7 @@ public class CommonFunction
     /// <summary>
     /// 発生しているエラーチェック
     /// </summary>
-    public static void ErrorCheck(string errCode, UnityAction<string> callback)
+    public static void ErrorCheck(string errCode, UnityAction<string> callback = null)
     {
         // デフォルトのエラー内容
         string msg = "通信エラーが発生しました。";

@@ -154,6 +154,7 @@ public class CommonObjectFind : MonoBehaviour {
         }
 
         //ロゴシーンロード
+        commonParameters.nowScene = CommonDefine.SCENE_NAME.Logo;
         SceneManager.LoadScene(CommonDefine.SCENE_NAME.Logo.ToString(),LoadSceneMode.Additive);
     }
 }

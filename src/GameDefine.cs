@@ -238,6 +238,12 @@ public class GameDefine : MonoBehaviour
         PowerUpWithHeal, Heal
     }
 
+    // 武器種別 (MstWeapon.weaponKindId、武器IDの先頭2桁)
+    public enum WEAPON_KIND
+    {
+        HG = 1, M, SMG, AR, SR, SG
+    }
+
 
     public enum STATE_CHARACTER
     {

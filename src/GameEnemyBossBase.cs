@@ -25,7 +25,7 @@ public class GameEnemyBossBase : GameEnemyBase{
 		//スーパクラスの初期化呼ぶ
 		base.Initialize();
 
-		tag = GameDefine.GAME_TAG.GameEnemyBoss.ToString();
+		tag = GameDefine.TAG_GAME_ENEMY_BOSS;
 	}
 
 	internal override void BeforeDestroy(){

@@ -96,7 +96,7 @@ public class GameEnemyBossFrog : GameEnemyBossBase {
 		// retracts.
 		gameEnemyAttack.damageVolume = attack;
 		gameEnemyAttack.throughCount = 2;
-		gameEnemyAttack.tag = GameDefine.GAME_TAG.GameEnemyAttack.ToString ();
+		gameEnemyAttack.tag = GameDefine.TAG_GAME_ENEMY_ATTACK;
 		gameScene.seManager.PlaySe (audioClipAttack2);
 
 		// 伸ばす

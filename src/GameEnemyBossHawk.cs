@@ -73,7 +73,7 @@ public class GameEnemyBossHawk : GameEnemyBossBase {
 		// The charge hits for ten times attack and can hit up to 10 targets.
 		gameEnemyAttack.damageVolume = attack * 10;
 		gameEnemyAttack.throughCount = 10;
-		gameEnemyAttack.tag = GameDefine.GAME_TAG.GameEnemyAttack.ToString ();
+		gameEnemyAttack.tag = GameDefine.TAG_GAME_ENEMY_ATTACK;
 
 		yield return GameFunction.PlayWaitStartAnimation (animator, "Attack2");
 

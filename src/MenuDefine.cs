@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DefineSpace;
 
 /** 遷移先のシーン名 */
 public class MenuDefine : MonoBehaviour {

@@ -3,7 +3,7 @@
 /// </summary>
 public class NetworkDefine
 {
-    public const string SERVER_URL = "http://games.example/spagun/API/Service.php";
+    public static string SERVER_URL = "http://games.example/spagun/API/Service.php";
 
     // アクションID
     public const int ACTION_ID_ADD_USER = 1;

@@ -29,6 +29,7 @@ public class SceneChangeManager : MonoBehaviour
         if( commonObjectFind.commonParameters.nowScene == nextScene ) {
             return;
         }
+        commonObjectFind.commonParameters.nowScene = nextScene;
         StartCoroutine( ChangeScene( nextScene ) );
     }
 

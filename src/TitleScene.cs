@@ -91,7 +91,7 @@ public class TitleScene : SceneBase
         // ユーザー情報取得用API処理のリクエスト用データを作成
         GetUserAPIData apiData = new GetUserAPIData();
         // 処理後 Web APIリクエスト処理を実行するメソッド
-        PostWebRequest(apiData, CallbackGetUser);
+        PostWebRequest<GetUserAPIData.Response>(apiData, CallbackGetUser);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class TitleScene : SceneBase
         // ユーザー情報取得用API処理のリクエスト用データを作成
         AddUserAPIData apiData = new AddUserAPIData();
         // 処理後 Web APIリクエスト処理を実行するメソッド
-        PostWebRequest(apiData, CallbackAddUser);
+        PostWebRequest<AddUserAPIData.Response>(apiData, CallbackAddUser);
     }
 
     /// <summary>

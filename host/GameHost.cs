@@ -1,0 +1,96 @@
+// The start: does the engine's part and no more. It points the game at the server, fills the
+// scene table, makes the Common scene's objects that CommonObjectFind looks up, and runs frames.
+// A typed line taps: it names a public handler of a loaded script (TapButton, AgreeButton, ...).
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// <summary>The scene table: each scene's name and the root script the code names for it (null: none).</summary>
+    public static void FillSceneTable()
+    {
+        foreach (var name in Enum.GetNames(typeof(MenuDefine.MENU_SCENE_NAME))) SceneManager.scenes[name] = null;
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Logo.ToString()] = typeof(LogoScene);
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Title.ToString()] = typeof(TitleScene);
+        SceneManager.scenes[CommonDefine.SCENE_NAME.TermsOfService.ToString()] = typeof(TermsOfService);
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Game.ToString()] = typeof(CommonObjectFind).Assembly.GetType("GameScene");
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Scenario.ToString()] = typeof(CommonObjectFind).Assembly.GetType("ScenarioMain");
+        SceneManager.scenes[CommonDefine.SCENE_NAME.MenuCommon.ToString()] = typeof(MenuScene);
+    }
+
+    /// <summary>Makes a new world with the Common scene's objects; the game starts on the next frame.</summary>
+    public static GameObject Compose(string serverUrl)
+    {
+        Engine.Reset();
+        NetworkDefine.SERVER_URL = serverUrl;
+        FillSceneTable();
+
+        new GameObject("SceneChangeBlackout").AddComponent<Image>();
+        new GameObject("SeManager").AddComponent<SeManager>();
+        new GameObject("BgmManager").AddComponent<BgmManager>();
+        new GameObject("ConnectingCanvas").AddComponent<WaitAction>();
+        new GameObject("LoadingCanvas").AddComponent<WaitAction>();
+
+        // CommonObjectFind first: its Start finds the objects that the others' Start read.
+        var common = new GameObject("CommonObject");
+        common.AddComponent<CommonObjectFind>();
+        common.AddComponent<CommonParameters>();
+        common.AddComponent<MstData>();
+        common.AddComponent<SceneChangeManager>();
+        common.AddComponent<PopupManager>();
+        common.AddComponent<AdsManager>();
+        common.AddComponent<Purchaser>();
+        return common;
+    }
+
+    /// <summary>Calls the named public handler on the newest loaded script that has it, as its button would.</summary>
+    public static string Tap(string line)
+    {
+        string[] parts = line.Trim().Split('.');
+        string method = parts[parts.Length - 1];
+        string script = parts.Length > 1 ? parts[0] : null;
+        var target = Engine.LiveBehaviours().LastOrDefault(b =>
+            (script == null || b.GetType().Name == script) && b.GetType().GetMethod(method, Type.EmptyTypes) != null);
+        if (target == null) return "no loaded script has a public " + line.Trim();
+        target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
+        return "tapped " + target.GetType().Name + "." + method;
+    }
+
+    static void Main(string[] args)
+    {
+        string url = args.Length > 0 ? args[0]
+            : Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8930/spagun/API/Service.php";
+        SceneManager.sceneChanged += (name, loaded) => Console.WriteLine((loaded ? "[scene] loaded " : "[scene] unloaded ") + name);
+        UnityWebRequest.exchanged += (uri, form, body) => {
+            string action = form.FirstOrDefault(f => f.Key == "action_id").Value;
+            if (body == null) {
+                Console.WriteLine("[request] action " + action + " -> network error");
+                return;
+            }
+            var reply = JsonUtility.FromJson<APIData.BaseResponse>(body);
+            Console.WriteLine("[request] action " + action + " -> result " + reply.result + " errCode " + reply.errCode);
+        };
+        Console.WriteLine("[start] server " + url);
+        Compose(url);
+
+        var taps = new ConcurrentQueue<string>();
+        new Thread(() => {
+            string l;
+            while ((l = Console.ReadLine()) != null) taps.Enqueue(l);
+        }) { IsBackground = true }.Start();
+
+        while (true) {
+            while (taps.TryDequeue(out string tap)) {
+                if (tap.Trim().Length > 0) Console.WriteLine("[tap] " + Tap(tap));
+            }
+            Engine.Step();
+            Thread.Sleep((int)(Engine.FrameLength * 1000));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// キャラクター図鑑マスターデータ
+/// </summary>
+[System.Serializable]
+public class MstCharaPictureBook
+{
+    public string characterId = string.Empty;
+    public string characterName = string.Empty;
+}

@@ -1,0 +1,32 @@
+// Stand-in for the Google Mobile Ads SDK: initialises, and banners load and show nothing.
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static bool initialized { get; private set; }
+        public static void Initialize(string appId) { initialized = true; }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition { Top, Bottom }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    public class BannerView
+    {
+        public bool loaded { get; private set; }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public void LoadAd(AdRequest request) { loaded = true; }
+        public void Destroy() { loaded = false; }
+    }
+}

@@ -1,0 +1,69 @@
+// Test helper: one server stand-in for the run, a fresh world and PlayerPrefs file per test,
+// and small lookups into the loaded scenes.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class World
+{
+    static GameServer.Server server;
+
+    public static string ResourcesDir
+    {
+        get {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent) {
+                if (Directory.Exists(Path.Combine(dir.FullName, "Resources"))) return Path.Combine(dir.FullName, "Resources");
+            }
+            throw new DirectoryNotFoundException("Resources");
+        }
+    }
+
+    public static GameServer.Server Server
+    {
+        get {
+            if (server == null) {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                server = GameServer.Server.Start(port, ResourcesDir);
+            }
+            return server;
+        }
+    }
+
+    /// <summary>A new world through the start's own composition, with empty prefs.</summary>
+    public static GameObject Start()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+        return GameHost.Compose(Server.Url);
+    }
+
+    public static CommonObjectFind Common { get { return CommonObjectFind.GetCommonObjectFind(); } }
+
+    public static bool Loaded(string scene)
+    {
+        return Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).name == scene);
+    }
+
+    public static T Script<T>() where T : class
+    {
+        return Engine.LiveBehaviours().OfType<T>().LastOrDefault();
+    }
+
+    /// <summary>Runs frames until the scene change settles on the named scene.</summary>
+    public static void RunTo(string scene)
+    {
+        Assert.True(Engine.RunUntil(() => Loaded(scene) && !Common.commonParameters.cantTouch), "never reached " + scene);
+    }
+
+    /// <summary>The newest open popup.</summary>
+    public static PopupBase Popup { get { return Script<PopupBase>(); } }
+}
