@@ -19,8 +19,8 @@ public static class GameHost
         SceneManager.scenes[CommonDefine.SCENE_NAME.Logo.ToString()] = typeof(LogoScene);
         SceneManager.scenes[CommonDefine.SCENE_NAME.Title.ToString()] = typeof(TitleScene);
         SceneManager.scenes[CommonDefine.SCENE_NAME.TermsOfService.ToString()] = typeof(TermsOfService);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Game.ToString()] = typeof(CommonObjectFind).Assembly.GetType("GameScene");
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Scenario.ToString()] = typeof(CommonObjectFind).Assembly.GetType("ScenarioMain");
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Game.ToString()] = typeof(GameScene);
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Scenario.ToString()] = typeof(ScenarioMain);
         SceneManager.scenes[CommonDefine.SCENE_NAME.MenuCommon.ToString()] = typeof(MenuScene);
     }
 

@@ -499,7 +499,7 @@ public class MenuButton : MonoBehaviour {
         //MaioによるBBAを開く
 		case MENU_BUTTON_KIND.SHOP_MAIO:
 			seManager.PlaySe(SoundDefine.SE_KIND.Button);
-            this.gameObject.GetComponent<MaioManager>().AdsStart();
+            this.gameObject.GetComponent<AdsManager>().AdsStart(null, null);
 			break;
 
 		// キャラクター育成のボタンタップ時

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BgmMenuSetting : MonoBehaviour
+{
+    public void SetBgm()
+    {
+    }
+}

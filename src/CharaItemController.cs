@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CharaItemController : MonoBehaviour
+{
+    public void SelectCharaPictureBookId()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DiaContent : MonoBehaviour
+{
+    public void RestoreProduct()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EnemyItemController : MonoBehaviour
+{
+    public void SelectEnemyPictureBookId()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GachaList : MonoBehaviour
+{
+    public void ActiveTrue()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MainCharacterTap : MonoBehaviour
+{
+    public void TapMainCharacter()
+    {
+    }
+}

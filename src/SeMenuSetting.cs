@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SeMenuSetting : MonoBehaviour
+{
+    public void SetSe()
+    {
+    }
+}

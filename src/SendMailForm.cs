@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SendMailForm : MonoBehaviour
+{
+    public void MailForm()
+    {
+    }
+}

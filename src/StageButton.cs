@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StageButton : MonoBehaviour
+{
+    public void TapStageButton()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StageButtonParent : MonoBehaviour
+{
+    public void PlayTutorial()
+    {
+    }
+}

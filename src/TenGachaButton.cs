@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TenGachaButton : MonoBehaviour
+{
+    public void TapTenGacha()
+    {
+    }
+}
