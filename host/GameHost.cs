@@ -12,16 +12,18 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-    /// <summary>The scene table: each scene's name and the root script the code names for it (null: none).</summary>
+    /// <summary>The scene table: each scene's root object and the root script the code names for it.</summary>
     public static void FillSceneTable()
     {
-        foreach (var name in Enum.GetNames(typeof(MenuDefine.MENU_SCENE_NAME))) SceneManager.scenes[name] = null;
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Logo.ToString()] = typeof(LogoScene);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Title.ToString()] = typeof(TitleScene);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.TermsOfService.ToString()] = typeof(TermsOfService);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Game.ToString()] = typeof(GameScene);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.Scenario.ToString()] = typeof(ScenarioMain);
-        SceneManager.scenes[CommonDefine.SCENE_NAME.MenuCommon.ToString()] = typeof(MenuScene);
+        foreach (var name in Enum.GetNames(typeof(MenuDefine.MENU_SCENE_NAME))) {
+            SceneManager.scenes[name] = (MenuDefine.MENU_OBJ_SCENE_OBJECTS, typeof(MenuSceneBase));
+        }
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Logo.ToString()] = ("SceneObject", typeof(LogoScene));
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Title.ToString()] = ("SceneObject", typeof(TitleScene));
+        SceneManager.scenes[CommonDefine.SCENE_NAME.TermsOfService.ToString()] = ("SceneObject", typeof(TermsOfService));
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Game.ToString()] = ("SceneObject", typeof(GameScene));
+        SceneManager.scenes[CommonDefine.SCENE_NAME.Scenario.ToString()] = ("SceneObject", typeof(ScenarioMain));
+        SceneManager.scenes[CommonDefine.SCENE_NAME.MenuCommon.ToString()] = ("SceneObject", typeof(MenuScene));
     }
 
     /// <summary>Makes a new world with the Common scene's objects; the game starts on the next frame.</summary>

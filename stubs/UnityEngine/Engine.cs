@@ -77,7 +77,7 @@ namespace UnityEngine
             }
             foreach (var o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
-            SceneManager.FinishUnloads();
+            SceneManager.FinishSceneChanges();
             foreach (var b in behaviours.ToList()) b.coroutines.RemoveAll(c => c.done);
         }
 
@@ -317,10 +317,12 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>The scene table the start fills: a scene's name and the root script it carries.</summary>
-        public static readonly Dictionary<string, Type> scenes = new Dictionary<string, Type>();
+        /// <summary>The scene table the start fills: a scene's name, and its root object's name with
+        /// the root script it carries.</summary>
+        public static readonly Dictionary<string, (string objectName, Type script)> scenes = new Dictionary<string, (string, Type)>();
         static readonly List<Scene> loaded = new List<Scene>();
         static readonly List<(Scene scene, AsyncOperation op)> unloading = new List<(Scene, AsyncOperation)>();
+        static readonly List<string> loading = new List<string>();
         static int nextHandle;
 
         /// <summary>Called when a scene has loaded or unloaded, with its name and true for a load.</summary>
@@ -330,6 +332,7 @@ namespace UnityEngine.SceneManagement
         {
             loaded.Clear();
             unloading.Clear();
+            loading.Clear();
         }
 
         internal static Scene CreateScene(string name)
@@ -343,22 +346,14 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index) { return loaded[index]; }
 
+        /// <summary>Loads at the end of the frame, after the unloads asked for before it, as the engine does.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (!scenes.TryGetValue(sceneName, out Type root)) throw new ArgumentException("Scene '" + sceneName + "' is not in the scene table.");
+            if (!scenes.ContainsKey(sceneName)) throw new ArgumentException("Scene '" + sceneName + "' is not in the scene table.");
             if (mode == LoadSceneMode.Single) {
                 foreach (var s in loaded.Skip(1).ToList()) UnloadSceneAsync(s.name);
             }
-            Scene scene = CreateScene(sceneName);
-            Scene saved = Engine.currentScene;
-            Engine.currentScene = scene;
-            try {
-                var go = new GameObject(sceneName);
-                if (root != null) go.AddComponent(root);
-            } finally {
-                Engine.currentScene = saved;
-            }
-            sceneChanged?.Invoke(sceneName, true);
+            loading.Add(sceneName);
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -370,7 +365,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void FinishUnloads()
+        internal static void FinishSceneChanges()
         {
             foreach (var (scene, op) in unloading.ToList()) {
                 foreach (var go in Engine.objects.Where(o => o.scene.handle == scene.handle && o.transform.parent == null).ToList()) {
@@ -381,6 +376,18 @@ namespace UnityEngine.SceneManagement
                 sceneChanged?.Invoke(scene.name, false);
             }
             unloading.Clear();
+            foreach (var sceneName in loading.ToList()) {
+                loading.Remove(sceneName);
+                Scene scene = CreateScene(sceneName);
+                Scene saved = Engine.currentScene;
+                Engine.currentScene = scene;
+                try {
+                    new GameObject(scenes[sceneName].objectName).AddComponent(scenes[sceneName].script);
+                } finally {
+                    Engine.currentScene = saved;
+                }
+                sceneChanged?.Invoke(sceneName, true);
+            }
         }
     }
 }

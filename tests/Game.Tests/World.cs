@@ -42,8 +42,17 @@ public static class World
     /// <summary>A new world through the start's own composition, with empty prefs.</summary>
     public static GameObject Start()
     {
+        SceneManager.sceneChanged -= TitleVoices;
+        SceneManager.sceneChanged += TitleVoices;
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         return GameHost.Compose(Server.Url);
+    }
+
+    /// <summary>The title scene holds its two voice clips (missing art: blank placeholders).</summary>
+    static void TitleVoices(string scene, bool loaded)
+    {
+        if (scene != "Title" || !loaded) return;
+        MenuWorld.Set(Script<TitleScene>(), "TitleClip", new[] { new AudioClip(), new AudioClip() });
     }
 
     public static CommonObjectFind Common { get { return CommonObjectFind.GetCommonObjectFind(); } }
