@@ -24,4 +24,23 @@ public class StartTests
         Assert.Equal(CommonDefine.SCENE_CHANGE_BLACKOUT_NOT_DISP_POS, blackout.transform.localPosition);
         Assert.NotNull(World.Script<TitleScene>());
     }
+
+    [Fact]
+    public void NewPlayerAgreesToTermsAndGoesToTheTutorialBattle()
+    {
+        World.Start();
+        World.RunTo("Title");
+        Assert.Equal("tapped TitleScene.TapButton", GameHost.Tap("TapButton"));
+        World.RunTo("TermsOfService");
+        Assert.StartsWith("no loaded script", GameHost.Tap("NoSuchButton"));
+
+        GameHost.Tap("AgreeButton");
+        Assert.True(Engine.RunUntil(() => World.Loaded("Game")));
+
+        Assert.Equal(1, PlayerPrefs.GetInt("TermsOfServiceFlg"));
+        Assert.Equal(1, PlayerPrefs.GetInt("gameTutorialPlay"));
+        Assert.True(World.Common.commonParameters.isTutorialTarget);
+        for (int i = 1; i <= 5; i++) Assert.StartsWith("01001,-1", PlayerPrefs.GetString("WeaponEdit" + i));
+        Assert.False(World.Loaded("TermsOfService"));
+    }
 }
