@@ -1,8 +1,15 @@
 using UnityEngine;
 
-public class EnemyItemController : MonoBehaviour
-{
-    public void SelectEnemyPictureBookId()
-    {
-    }
+/// <summary>
+/// エネミー一覧画面の項目
+/// </summary>
+public class EnemyItemController : MonoBehaviour {
+
+	//この項目のエネミー図鑑ID
+	public string enemyPictureBookId;
+
+	/** エネミー図鑑IDを詳細画面に渡す */
+	public void SelectEnemyPictureBookId(){
+		MenuParameters.selectEnemyPictureBookId = enemyPictureBookId;
+	}//SelectEnemyPictureBookId
 }
