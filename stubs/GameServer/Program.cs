@@ -9,6 +9,9 @@ public static class Program
             : int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out var p) ? p : 8930;
         string resources = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? FindResources();
         var server = Server.Start(port, resources, Console.WriteLine);
+        server.MaintenanceEndTime = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE") ?? "";
+        server.LatestVersion = Environment.GetEnvironmentVariable("GAME_SERVER_LATEST_VERSION");
+        server.UpdateUrl = Environment.GetEnvironmentVariable("GAME_SERVER_UPDATE_URL") ?? "";
         Console.WriteLine($"game server stand-in at {server.Url} (master data from {resources})");
 
         // Runs until killed or Ctrl+C; it does not read stdin.

@@ -46,6 +46,15 @@ public sealed class Server
 
     public string Url { get; }
 
+    /// <summary>While not empty the service is down for maintenance: every reply carries this end time and does nothing.</summary>
+    public string MaintenanceEndTime { get; set; } = "";
+
+    /// <summary>The newest client version; a request whose versionId is older is told to update and does nothing (null: no check).</summary>
+    public string? LatestVersion { get; set; }
+
+    /// <summary>Where an outdated client is sent to update.</summary>
+    public string UpdateUrl { get; set; } = "";
+
     Server(int port, string resourcesDir, Action<string>? log)
     {
         this.resourcesDir = resourcesDir;
@@ -101,7 +110,18 @@ public sealed class Server
     JsonObject Handle(NameValueCollection f)
     {
         int action = Int(f["action_id"]);
-        var r = new JsonObject { ["result"] = true, ["errCode"] = "", ["menteEndTime"] = "" };
+        var r = new JsonObject { ["result"] = true, ["errCode"] = "", ["menteEndTime"] = "", ["update_version"] = Version(false, "", "") };
+        // The client checks the version before the maintenance, and either one stops the request.
+        if (Outdated(f["versionId"]))
+        {
+            r["update_version"] = Version(true, LatestVersion!, UpdateUrl);
+            return Fail(r, "");
+        }
+        if (MaintenanceEndTime != "")
+        {
+            r["menteEndTime"] = MaintenanceEndTime;
+            return Fail(r, "");
+        }
         User? u;
         if (action == 1) u = NewUser();
         else if (!users.TryGetValue(f["userId"] ?? "", out u) || u.Data.authPass != f["authCode"])
@@ -140,6 +160,14 @@ public sealed class Server
             r[name] = Part(u, name, err == null);
         return err == null ? r : Fail(r, err);
     }
+
+    // Action 1 sends no versionId, so only the other actions are checked.
+    bool Outdated(string? versionId) =>
+        LatestVersion != null && versionId != null && System.Version.TryParse(versionId, out var have)
+        && System.Version.TryParse(LatestVersion, out var latest) && have < latest;
+
+    static JsonObject Version(bool updateFlg, string versionId, string url) =>
+        new() { ["updateFlg"] = updateFlg, ["versionId"] = versionId, ["url"] = url };
 
     static JsonObject Fail(JsonObject r, string errCode)
     {
