@@ -27,9 +27,11 @@ namespace UnityEngine
         /// <summary>Every exception a script threw, logged as the engine does; the frames go on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        /// <summary>Starts a new world: no objects, no scenes, time at zero.</summary>
+        /// <summary>Starts a new world: no objects, no scenes, time at zero. The old world's objects are
+        /// destroyed first, their scripts' OnDestroy run as when the game quits.</summary>
         public static void Reset()
         {
+            foreach (var go in objects.ToList()) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             pendingDestroy.Clear();
