@@ -499,7 +499,14 @@ public class MenuButton : MonoBehaviour {
         //MaioによるBBAを開く
 		case MENU_BUTTON_KIND.SHOP_MAIO:
 			seManager.PlaySe(SoundDefine.SE_KIND.Button);
-            this.gameObject.GetComponent<AdsManager>().AdsStart(null, null);
+            // The ad component is AdsManager on the common object. While the header's cool-down clock
+            // runs no ad is shown; a finished ad asks the server for the reward, whose callback
+            // restarts the clock.
+            if(menuObjectFind.menuHeaderManager.GetAdsLimitSeconds() > 0){
+                FailedAds();
+                break;
+            }
+            commonObjectFind.adsManager.AdsStart(() => commonObjectFind.adsManager.PostWebRequest<WatchAdsAPIData.Response>(new WatchAdsAPIData(), CallbackWatchAds), FailedAds);
 			break;
 
 		// キャラクター育成のボタンタップ時
@@ -545,5 +552,23 @@ public class MenuButton : MonoBehaviour {
 
 			}//switch分
 	}//TapButton
+
+	/** 広告視聴報酬のコールバック：ユーザーデータとヘッダー（広告の残り時間）を更新 */
+	void CallbackWatchAds(WatchAdsAPIData.Response res){
+		if(!res.result){
+			CommonFunction.ErrorCheck(res.errCode);
+			return;
+		}
+		commonObjectFind.commonParameters.userData = res.userData;
+		menuObjectFind.menuHeaderManager.UpdateHeaderInfo();
+	}
+
+	/** 広告が表示できなかった時 */
+	void FailedAds(){
+		PopupArgs args = new PopupArgs();
+		args.resourcePath = PopupDefine.POPUP_PATH_NORMAL_SMALL;
+		args.dicText.Add("Text", "動画の準備ができていません。" + System.Environment.NewLine + "しばらく待ってから再度実行をしてください。");
+		commonObjectFind.popupManager.DisplayPopup<string>(args, null);
+	}
 
 }
