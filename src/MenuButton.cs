@@ -499,13 +499,8 @@ public class MenuButton : MonoBehaviour {
         //MaioによるBBAを開く
 		case MENU_BUTTON_KIND.SHOP_MAIO:
 			seManager.PlaySe(SoundDefine.SE_KIND.Button);
-            // The ad component is AdsManager on the common object. While the header's cool-down clock
-            // runs no ad is shown; a finished ad asks the server for the reward, whose callback
-            // restarts the clock.
-            if(menuObjectFind.menuHeaderManager.GetAdsLimitSeconds() > 0){
-                FailedAds();
-                break;
-            }
+            // The ad component is AdsManager on the common object. A finished ad asks the server for
+            // the reward, whose callback restarts the header's cool-down clock.
             commonObjectFind.adsManager.AdsStart(() => commonObjectFind.adsManager.PostWebRequest<WatchAdsAPIData.Response>(new WatchAdsAPIData(), CallbackWatchAds), FailedAds);
 			break;
 

@@ -370,10 +370,11 @@ public class ShopTests
         Engine.Run(1f);
         Assert.InRange(limit - header.GetAdsLimitSeconds(), 0.95f, 1.05f);
 
-        // During the cool-down no ad is shown
+        // During the cool-down the server gives no reward
         ads.TapButton();
-        Assert.False(Params.isConnecting);
-        Assert.StartsWith("動画の準備ができていません。", PopupText);
+        Settle();
+        Assert.Equal(51, Params.userData.freeDia);
+        Assert.Equal("通信エラーが発生しました。", PopupText);
         Assert.Empty(Engine.Errors);
     }
 
