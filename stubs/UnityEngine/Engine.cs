@@ -22,19 +22,23 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<(Object target, float time)> timedDestroy = new List<(Object, float)>();
         static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
+        static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
         static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         /// <summary>Every exception a script threw, logged as the engine does; the frames go on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        /// <summary>Starts a new world: no objects, no scenes, time at zero.</summary>
+        /// <summary>Starts a new world: the old one's objects are destroyed (OnDestroy, as on quitting), no scenes, time at zero.</summary>
         public static void Reset()
         {
+            foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             pendingDestroy.Clear();
             timedDestroy.Clear();
             endOfFrame.Clear();
+            touching.Clear();
             Errors.Clear();
             SceneManager.Reset();
             Resources.Reset();
@@ -55,6 +59,7 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
+            SendTriggers();
             foreach (var b in behaviours.ToList()) {
                 if (Live(b) && b.started) Call(b, "Update");
             }
@@ -79,6 +84,24 @@ namespace UnityEngine
             pendingDestroy.Clear();
             SceneManager.FinishSceneChanges();
             foreach (var b in behaviours.ToList()) b.coroutines.RemoveAll(c => c.done);
+        }
+
+        /// <summary>Plain 2D physics: when two boxes of active objects start overlapping, OnTriggerEnter2D
+        /// goes to the scripts on both objects.</summary>
+        static void SendTriggers()
+        {
+            var boxes = objects.Where(go => !go.destroyed && go.activeInHierarchy).Select(go => go.GetComponent<BoxCollider2D>()).Where(b => b != null && b.enabled).ToList();
+            var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+            for (int i = 0; i < boxes.Count; i++) {
+                for (int j = i + 1; j < boxes.Count; j++) {
+                    if (Physics2D.Overlap(boxes[i], boxes[j])) now.Add((boxes[i], boxes[j]));
+                }
+            }
+            foreach (var (a, b) in now.Where(pair => !touching.Contains(pair)).ToList()) {
+                foreach (var mb in a.gameObject.components.OfType<MonoBehaviour>().ToList()) if (!mb.destroyed) Call(mb, "OnTriggerEnter2D", b);
+                foreach (var mb in b.gameObject.components.OfType<MonoBehaviour>().ToList()) if (!mb.destroyed) Call(mb, "OnTriggerEnter2D", a);
+            }
+            touching = now;
         }
 
         /// <summary>Runs frames until the condition holds or the frame budget is spent.</summary>
@@ -128,10 +151,13 @@ namespace UnityEngine
         /// <summary>Calls a message method by name (any visibility), as the engine does.</summary>
         public static object Send(MonoBehaviour target, string method, params object[] args)
         {
-            MethodInfo m = null;
-            for (Type t = target.GetType(); t != null && m == null; t = t.BaseType) {
-                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            var key = (target.GetType(), method, args.Length);
+            if (!messages.TryGetValue(key, out MethodInfo m)) {
+                for (Type t = target.GetType(); t != null && m == null; t = t.BaseType) {
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                }
+                messages[key] = m;
             }
             if (m == null) return null;
             return m.Invoke(target, args);
@@ -272,7 +298,8 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+        /// <summary>The asset at the path whatever its type: the one already loaded there, else a prefab placeholder.</summary>
+        public static Object Load(string path) { return loaded.FirstOrDefault(p => p.Key.EndsWith(":" + path)).Value ?? Load(path, typeof(GameObject)); }
 
         public static Object Load(string path, Type type)
         {

@@ -36,9 +36,13 @@ namespace UnityEngine
 
     public static class Input
     {
+        static int pressFrame = -1;
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        /// <summary>True in the frame of a tap (mouse button 0 going down).</summary>
+        public static bool GetMouseButtonDown(int button) { return button == 0 && pressFrame == Time.frameCount; }
+        /// <summary>A tap on the screen: mouse button 0 goes down in the next frame.</summary>
+        public static void Tap() { pressFrame = Time.frameCount + 1; }
     }
 
     public interface ILogger
@@ -160,6 +164,13 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        /// <summary>Whether two boxes overlap (sizes as set, scale left out as in Raycast).</summary>
+        internal static bool Overlap(BoxCollider2D a, BoxCollider2D b)
+        {
+            Vector2 ca = (Vector2)a.transform.position + a.offset, cb = (Vector2)b.transform.position + b.offset;
+            return Math.Abs(ca.x - cb.x) < (a.size.x + b.size.x) / 2 && Math.Abs(ca.y - cb.y) < (a.size.y + b.size.y) / 2;
+        }
+
         /// <summary>Casts along the x or y axis against the boxes of live objects on the mask's layers.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -208,8 +219,10 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
+        /// <summary>A state already playing goes on, as the engine does when no time is given.</summary>
         public void Play(string stateName)
         {
+            if (state == stateName) return;
             state = stateName;
             since = Time.time;
         }

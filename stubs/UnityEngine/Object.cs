@@ -12,7 +12,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -184,6 +185,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        /// <summary>A component is named as its object, as in the engine.</summary>
+        public override string name { get { return owner.name; } set { owner.name = value; } }
 
         internal virtual void OnCloned() { }
 
