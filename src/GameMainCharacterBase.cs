@@ -79,6 +79,8 @@ public abstract class GameMainCharacterBase : GameCharacterBase
         // In the tutorial a hit that would bring hp to zero or below is ignored entirely, so the
         // hero cannot die there.
         if (CommonObjectFind.GetCommonObjectFind().commonParameters.isTutorialTarget && hp - gameEnemyAttack.damageVolume <= 0) return;
+        // Kept before base.Damage, which zeroes the attack's damage when its last pierce is spent.
+        float damageVolume = gameEnemyAttack.damageVolume;
         base.Damage(gameEnemyAttack, isInvincible);
         if (isInvincible) return;
         // Being hit cancels any flick: the hero faces right again and the remaining flick time is
@@ -89,7 +91,7 @@ public abstract class GameMainCharacterBase : GameCharacterBase
             transform.rotation = Quaternion.Euler(0f, 0f, 0f);
             FlickMoveTime = 0;
         }
-        gameScene.CountDamage(gameEnemyAttack.damageVolume);
+        gameScene.CountDamage(damageVolume);
     }
 
     /// <summary>

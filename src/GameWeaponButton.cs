@@ -109,10 +109,9 @@ public class GameWeaponButton : MonoBehaviour {
 				yield return null;
 			}
 			countCoolTime += Time.deltaTime;
-			// The fill drains from 1 to 0 over the cool time; changing coolTime mid-run rescales
-			// the remaining fill.
-			this.imageFill.fillAmount = 1 - countCoolTime / this.mstWeapon.coolTime;
-			if (countCoolTime >= this.mstWeapon.coolTime) {
+			// The fill drains from 1 to 0 over the button's cool time for the weapon's level.
+			this.imageFill.fillAmount = 1 - countCoolTime / this.coolTimeOriginal;
+			if (countCoolTime >= this.coolTimeOriginal) {
 				FinishCoolTime();
 				yield break;
 			}
