@@ -36,9 +36,10 @@ public class StageButton : MonoBehaviour {
 			return;
 		}
 
-		//スタミナを消費したユーザーデータを保持して、シナリオシーンへ
+		//スタミナを消費したユーザーデータを保持して、シナリオシーンへ（前の戦闘の終了フラグを下ろし、開始前の会話から）
 		CommonObjectFind commonObjectFind = CommonObjectFind.GetCommonObjectFind();
 		commonObjectFind.commonParameters.userData = res.userData;
+		commonObjectFind.commonParameters.gameEndFlag = false;
 		commonObjectFind.sceneChangeManager.StartSceneChange(CommonDefine.SCENE_NAME.Scenario);
 	}//CallbackStartStage
 }

@@ -84,6 +84,7 @@ public class MenuTests
 
         var stage = OnScreen<StageButton>("StageButton1");
         stage.stageNumber = 1;
+        Params.gameEndFlag = true; // a battle was played earlier
         Tap(Kind.HOME_SELECT_STAGE_DECISION, stage.gameObject);
         UnityWebRequest.exchanged -= log;
 
@@ -92,6 +93,7 @@ public class MenuTests
         Assert.Equal(new[] { 2, 1, 1 }, new[] { PlayerPrefs.GetInt("LastScenarioNumber"), PlayerPrefs.GetInt("LastChapterNumber"), PlayerPrefs.GetInt("LastStageNumber") });
         Assert.Equal(90, Params.userData.stamina);
         Assert.True(World.Loaded("Scenario") && !World.Loaded("MenuCommon"));
+        Assert.False(Params.gameEndFlag);
     }
 
     [Fact]
