@@ -3,8 +3,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static bool initialized { get; private set; }
-        public static void Initialize(string appId) { initialized = true; }
+        public static void Initialize(string appId) { }
     }
 
     public class AdSize
@@ -24,9 +23,8 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public bool loaded { get; private set; }
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-        public void LoadAd(AdRequest request) { loaded = true; }
-        public void Destroy() { loaded = false; }
+        public void LoadAd(AdRequest request) { }
+        public void Destroy() { }
     }
 }

@@ -185,7 +185,7 @@ namespace UnityEngine
         internal static void LogException(Exception e)
         {
             Errors.Add(e);
-            Console.Error.WriteLine("Exception: " + e);
+            if (Debug.unityLogger.logEnabled) Console.Error.WriteLine("Exception: " + e);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
