@@ -24,10 +24,6 @@ public abstract class SceneBase : MonoBehaviour
     /// </summary>
     public void PostWebRequest<T>(APIData apiData, UnityAction<T> callback)
     {
-        if (commonObjectFind == null)
-        {
-            commonObjectFind = CommonObjectFind.GetCommonObjectFind();
-        }
         StartCoroutine(apiData.Post<T>(callback, CheckMaintenance, CheckVersion, ShowConnectionError));
     }
 

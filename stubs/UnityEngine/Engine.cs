@@ -24,7 +24,6 @@ namespace UnityEngine
         static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         /// <summary>Every exception a script threw, logged as the engine does; the frames go on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -174,12 +173,6 @@ namespace UnityEngine
             } finally {
                 currentScene = saved;
             }
-        }
-
-        /// <summary>Sends a message to every live script that has it (OnApplicationPause and the like).</summary>
-        public static void Broadcast(string method, params object[] args)
-        {
-            foreach (var b in behaviours.ToList()) if (Live(b)) Call(b, method, args);
         }
 
         internal static void LogException(Exception e)
