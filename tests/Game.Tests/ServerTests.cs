@@ -4,8 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -38,7 +36,7 @@ public class ServerTests : IDisposable
     /// <summary>Runs frames until the request under way has been answered and its callback has run.</summary>
     static void Settle()
     {
-        Assert.True(Engine.RunUntil(() => !Params.isConnecting), "request never answered");
+        World.Settle();
         Assert.Empty(Engine.Errors);
     }
 
@@ -90,11 +88,7 @@ public class ServerTests : IDisposable
     /// <summary>An address on this machine where nothing listens.</summary>
     static string DeadUrl()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return "http://127.0.0.1:" + port + "/spagun/API/Service.php";
+        return "http://127.0.0.1:" + World.FreePort() + "/spagun/API/Service.php";
     }
 
     // ---- J2: the title tap ----

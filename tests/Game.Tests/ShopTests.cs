@@ -16,7 +16,6 @@ public class ShopTests
     static Transform Root { get { return GameObject.Find(MenuDefine.MENU_OBJ_SCENE_OBJECTS).transform; } }
     static string PopupText { get { return World.Popup.args.dicText["Text"]; } }
     static string Text(Component on, string path) { return on.transform.Find(path).GetComponent<Text>().text; }
-    static void Settle() { Assert.True(Engine.RunUntil(() => !Params.isConnecting)); }
 
     /// <summary>Asks the server stand-in for an action as this player (its debug actions grant exp,
     /// dia or levels), then reloads the player's data into the menu as a new sign-in would.</summary>
@@ -104,7 +103,7 @@ public class ShopTests
         var ask = World.Popup.args.dicText;
         Assert.Equal("1 2 1200 1250 100,000 99,500 体力", string.Join(" ", new[] { "P1TextOld", "P1TextNew", "P2TextOld", "P2TextNew", "P3TextOld", "P3TextNew", "P2Text" }.Select(k => ask[k])));
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
 
         Assert.Equal(("Lv.1", "Lv.2"), (World.Popup.args.dicText["LvText1"], World.Popup.args.dicText["LvText2"]));
         Assert.Equal(("Lv.2", "NEXT:1000"), (Text(hp, "CharacterLevelText"), Text(hp, "NeedExpText")));
@@ -199,7 +198,7 @@ public class ShopTests
         var ask = World.Popup.args.dicText;
         Assert.Equal("1 2 1,000 900", string.Join(" ", new[] { "LevelTextOld", "LevelTextNew", "CoinTextOld", "CoinTextNew" }.Select(k => ask[k])));
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
 
         Assert.Equal(("Lv.1", "Lv.2"), (World.Popup.args.dicText["LvText1"], World.Popup.args.dicText["LvText2"]));
         var row = content.transform.GetChild(0);
@@ -233,7 +232,7 @@ public class ShopTests
         // A player who has played chapter 1 (the server's debug clear), as the shop's progress rule reads it
         Server(100, "scenarioId", "1", "chapterId", "1");
         var content = ShopScreen();
-        Settle();
+        World.Settle();
         var handgun = content.transform.Find("01001");
         Assert.True(handgun.Find("Mask").gameObject.activeSelf && !handgun.GetComponent<WeaponDetailButton>().sellFlag);
 
@@ -246,7 +245,7 @@ public class ShopTests
         magnum.GetComponent<WeaponDetailButton>().TapButton();
         Assert.Contains("コイン1,000個", PopupText);
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
         Assert.Equal(("購入しました", "0"), (PopupText, MenuWorld.Find.headerCoinText.text));
         World.Popup.TapButton("OK");
         Engine.Step();
@@ -301,7 +300,7 @@ public class ShopTests
         GoTo(MenuDefine.MENU_SCENE_NAME.MenuGacha);
         OnButton<GachaButton>(Kind.GACHA_ONE_ROLL, Root).TapButton();
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
         string prize = MenuParameters.gachaResult;
         Arrive(MenuDefine.MENU_SCENE_NAME.MenuGachaResult);
         Assert.Equal("45", MenuWorld.Find.headerDiaText.text);
@@ -324,7 +323,7 @@ public class ShopTests
         var held = Params.userWeapon.Select(w => w.weaponId).ToList();
         tenRoll.TapButton();
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
         Arrive(MenuDefine.MENU_SCENE_NAME.MenuGachaResult);
         var prizes = MenuParameters.gachaResult2;
         Assert.Equal((10, "99,995"), (prizes.Length, MenuWorld.Find.headerDiaText.text));
@@ -349,7 +348,7 @@ public class ShopTests
         button.TapButton();
         Assert.Equal(("50", "49"), (World.Popup.args.dicText["nowDia"], World.Popup.args.dicText["nextDia"]));
         World.Popup.TapButton("OK");
-        Settle();
+        World.Settle();
         Assert.Equal("スタミナを回復しました", PopupText);
         Assert.Equal(("100/100", "49", 100), (GameObject.Find("StaminaValText").GetComponent<Text>().text, MenuWorld.Find.headerDiaText.text, Params.userData.stamina));
         Assert.Empty(Engine.Errors);
@@ -363,7 +362,7 @@ public class ShopTests
         Assert.Equal(0f, header.GetAdsLimitSeconds());
         var ads = MenuWorld.Button(Kind.SHOP_MAIO);
         ads.TapButton();
-        Settle();
+        World.Settle();
         Assert.Equal(("51", 51), (MenuWorld.Find.headerDiaText.text, Params.userData.freeDia));
         float limit = header.GetAdsLimitSeconds();
         Assert.InRange(limit, 1790f, 1800f);
@@ -372,7 +371,7 @@ public class ShopTests
 
         // During the cool-down the server gives no reward
         ads.TapButton();
-        Settle();
+        World.Settle();
         Assert.Equal(51, Params.userData.freeDia);
         Assert.Equal("通信エラーが発生しました。", PopupText);
         Assert.Empty(Engine.Errors);
@@ -393,7 +392,7 @@ public class ShopTests
         PlayerPrefs.SetString(CommonDefine.PREFS_PRODUCTID_SAVE, "201");
         PlayerPrefs.SetString(CommonDefine.PREFS_RECEIPT_SAVE, "receipt-201");
         Restore(shop);
-        Settle();
+        World.Settle();
         Assert.Equal(("購入が確認できませんでした。", "50"), (PopupText, MenuWorld.Find.headerDiaText.text));
         Assert.Equal("201", PlayerPrefs.GetString(CommonDefine.PREFS_PRODUCTID_SAVE));
         Assert.Empty(Engine.Errors);
@@ -446,7 +445,7 @@ public class ShopTests
         for (int i = 0; i < 3; i++) {
             tenRoll.TapButton();
             World.Popup.TapButton("OK");
-            Settle();
+            World.Settle();
             Engine.RunUntil(() => !Params.cantTouch);
         }
         Assert.Equal("ガチャの景品がないため、これ以上引くことが出来ません。", PopupText);
@@ -459,7 +458,7 @@ public class ShopTests
         MenuWorld.Set(list.GetComponent<GachaList>(), "gachaListObj", panel.gameObject);
         MenuWorld.Set(list.GetComponent<GachaList>(), "gachaListText", panel);
         list.TapButton();
-        Settle();
+        World.Settle();
         var expected = new[] { "01001", "02001", "03001", "04001", "05001", "06001" }.Select(id =>
             World.Common.mstData.mstWeaponPictureBook.Find(w => w.weaponId == id).weaponName + "  +" + (Params.userWeapon.Find(w => w.weaponId == id)?.exLevel ?? 0) + "/5\r\n");
         Assert.Equal(string.Concat(expected) + "出現率 各16.7%", panel.text);

@@ -28,15 +28,25 @@ public static class World
     public static GameServer.Server Server
     {
         get {
-            if (server == null) {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                server = GameServer.Server.Start(port, ResourcesDir);
-            }
+            if (server == null) server = GameServer.Server.Start(FreePort(), ResourcesDir);
             return server;
         }
+    }
+
+    /// <summary>A port on this machine where nothing listens.</summary>
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>Runs frames until the request under way has been answered and its callback has run.</summary>
+    public static void Settle()
+    {
+        Assert.True(Engine.RunUntil(() => !Common.commonParameters.isConnecting), "request never answered");
     }
 
     /// <summary>A new world through the start's own composition, with empty prefs.</summary>
