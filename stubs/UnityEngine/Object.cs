@@ -315,7 +315,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { rotation = rotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position = position + translation; }
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z)); }
@@ -367,5 +366,5 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 }
