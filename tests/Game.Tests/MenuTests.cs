@@ -149,10 +149,28 @@ public class MenuTests
         Assert.Equal(MenuDefine.MENU_SCENE_NAME.MenuSetting, Now);
     }
 
+    /// <summary>A gallery detail screen, as the scene holds it: the reader with its name text and picture.</summary>
+    static void DetailScreen(string scene, bool loaded)
+    {
+        if (!loaded || !scene.EndsWith("GalleryDetail")) return;
+        var detail = OnScreen<PictureBookDetailController>("Detail");
+        detail.detailScene = System.Enum.Parse<MenuDefine.MENU_SCENE_NAME>(scene);
+        detail.nameText = OnScreen<Text>("Detail/NameText");
+        detail.pictureImage = OnScreen<Image>("Detail/PictureImage");
+    }
+
+    /// <summary>The name and picture the detail screen shows.</summary>
+    static (string, string) Shown()
+    {
+        var detail = World.Script<PictureBookDetailController>();
+        return (detail.nameText.text, detail.pictureImage.sprite?.name);
+    }
+
     [Fact]
     public void J21_GalleryListToDetail()
     {
         MenuWorld.Open();
+        UnityEngine.SceneManagement.SceneManager.sceneChanged += DetailScreen;
         Tap(Kind.FOOTER_OTHER);
         Tap(Kind.OTHERS_GALLERY);
 
@@ -160,7 +178,7 @@ public class MenuTests
         var chara = OnScreen<CharaItemController>("CharaItem");
         chara.charaPictureBookId = "002";
         Tap(Kind.OTHERS_CHARACTER_GALLERY_DETAIL, chara.gameObject);
-        Assert.Equal("002", MenuParameters.selectCharaPictureBookId);
+        Assert.Equal(("ペトロ", "PictureBook/Character/c002a"), Shown());
         Assert.Equal("キャラ詳細", MenuWorld.Find.menuSceneTitleManager.sceneNameTextShort.text);
         Tap(Kind.MENU_TITLE_BACK);
         Tap(Kind.MENU_TITLE_BACK);
@@ -169,8 +187,7 @@ public class MenuTests
         var weapon = OnScreen<WeaponItemController>("WeaponItem");
         weapon.weaponPictureBookId = "02001";
         Tap(Kind.OTHERS_WEAPON_GALLERY_DETAIL, weapon.gameObject);
-        Assert.Equal("02001", MenuParameters.selectWeaponPictureBookId);
-        Assert.Equal(MenuDefine.MENU_SCENE_NAME.MenuWeaponGalleryDetail, Now);
+        Assert.Equal(("マグナム", "Weapon/02001"), Shown());
         Tap(Kind.MENU_TITLE_BACK);
         Tap(Kind.MENU_TITLE_BACK);
 
@@ -178,9 +195,11 @@ public class MenuTests
         var enemy = OnScreen<EnemyItemController>("EnemyItem");
         enemy.enemyPictureBookId = "00102";
         Tap(Kind.OTHERS_ENEMY_GALLERY_DETAIL, enemy.gameObject);
-        Assert.Equal("00102", MenuParameters.selectEnemyPictureBookId);
+        Assert.Equal("PictureBook/Enemy/00102", Shown().Item2);
         Assert.Equal(MenuDefine.MENU_SCENE_NAME.MenuEnemyGalleryDetail, Now);
         Assert.True(World.Loaded("MenuEnemyGalleryDetail") && !World.Loaded("MenuEnemyGalleryList"));
+        Assert.Empty(Engine.Errors);
+        UnityEngine.SceneManagement.SceneManager.sceneChanged -= DetailScreen;
     }
 
     [Fact]
