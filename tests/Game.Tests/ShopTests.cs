@@ -280,17 +280,19 @@ public class ShopTests
         return anime;
     }
 
-    /// <summary>The ten-roll result screen: ten result images, each a TenGachaAnime with its label.</summary>
-    static string[] TenResultLabels()
+    /// <summary>The ten-roll result screen: ten result images, each a TenGachaAnime with its label;
+    /// each image's label and the weapon it shows.</summary>
+    static (string, string)[] TenResults()
     {
         var screen = MenuWorld.Add<GachaChangeWeaponLevelUpText>(Root, "GachaResult");
         screen.gachaAnimeImage = Enumerable.Range(0, 10).Select(i => {
             var image = MenuWorld.Add<TenGachaAnime>(screen.transform, "Result" + i);
+            image.gameObject.AddComponent<Image>();
             image.weaponLevelUpText = MenuWorld.Add<Text>(image.transform, "WeaponLevelUpText").transform;
             return image.transform;
         }).ToArray();
         Engine.Step();
-        return screen.gachaAnimeImage.Select(t => t.GetComponent<TenGachaAnime>().weaponLevelUpText.GetComponent<Text>().text).ToArray();
+        return screen.gachaAnimeImage.Select(t => (t.GetComponent<TenGachaAnime>().weaponLevelUpText.GetComponent<Text>().text, t.GetComponent<Image>().sprite?.name)).ToArray();
     }
 
     [Fact]
@@ -327,9 +329,9 @@ public class ShopTests
         Arrive(MenuDefine.MENU_SCENE_NAME.MenuGachaResult);
         var prizes = MenuParameters.gachaResult2;
         Assert.Equal((10, "99,995"), (prizes.Length, MenuWorld.Find.headerDiaText.text));
-        // A prize held before the roll, or drawn earlier in it, is an upgrade; the first of a kind is New
-        var expected = prizes.Select((id, i) => held.Contains(id) || prizes.Take(i).Contains(id) ? "特殊強化レベルUp" : "New");
-        Assert.Equal(expected, TenResultLabels());
+        // Each image shows its prize; one held before the roll, or drawn earlier in it, is an upgrade, the first of a kind New
+        var expected = prizes.Select((id, i) => (held.Contains(id) || prizes.Take(i).Contains(id) ? "特殊強化レベルUp" : "New", "Weapon/" + id));
+        Assert.Equal(expected, TenResults());
         Assert.Empty(Engine.Errors);
     }
 
