@@ -205,6 +205,9 @@ public class GameSoldier : GameCharacterBase
 
     internal override void Damage(GameEnemyAttack gameEnemyAttack)
     {
+        bool isDown = state == GameDefine.STATE_CHARACTER.StateDown;
         base.Damage(gameEnemyAttack, isInvincible);
+        // 倒れた時に一度だけ、この武器の撃破された回数をカウント
+        if (!isDown && state == GameDefine.STATE_CHARACTER.StateDown) gameScene.CountDestroyed(mstWeapon.weaponId);
     }
 }

@@ -343,6 +343,15 @@ public class BattleTests
         IMobileSdkAdsUnityPlugin.visibility.Clear();
         var game = Play(1, 1, 1);
         int coin = Player.userData.coin;
+        // A soldier, once clear of the hero, falls and is hit again while down: its weapon counts one lost
+        game.cost = 50;
+        game.gameWeaponButtons[0].TapButton();
+        var soldier = game.gameSoldiers[0];
+        Engine.Run(3);
+        Bite(soldier, soldier.hp);
+        Engine.Step();
+        Bite(soldier, 1);
+        Engine.Step();
         game.GameClear();
         var result = game.gameResult;
         Assert.True(Engine.RunUntil(() => result.nextButton.gameObject.activeSelf));
@@ -357,7 +366,7 @@ public class BattleTests
         result.OnTapNext();
         ChangesTo(CommonDefine.SCENE_NAME.Scenario);
         var report = Sent(12);
-        Assert.Equal(new[] { "1", "1", "1", "1", "0", "True", "01001,0,0,0", "" },
+        Assert.Equal(new[] { "1", "1", "1", "1", "0", "True", "01001,0,0,1", "" },
             new[] { "clearFlg", "mission1", "mission2", "mission3", "continueCount", "adsFlg", "weaponInfo", "enemyInfo" }.Select(k => report[k]));
         Assert.Equal(coin + 200, Player.userData.coin);
         Assert.Equal(1000, Player.userCharaPossession.Single(c => c.charaId == "001").exp);
