@@ -13,8 +13,10 @@ public class RestoreButton : MonoBehaviour
     // 初期化
     void Start()
     {
-        // This button's object is destroyed on its first frame, so it never stays in the scene.
+#if UNITY_ANDROID
+        // The Android build offers no restore: there the button's object is destroyed on its first frame.
         Destroy(gameObject);
+#endif
     }
 
     //***************************************************

@@ -384,27 +384,22 @@ public class ShopTests
     {
         MenuWorld.Open();
         var shop = MenuWorld.Add<DiaContent>(Root, "DiaContent");
+        MenuWorld.Add<RestoreButton>(Root, "RestoreButton").diaContentObject = shop.gameObject;
         Engine.Step();
-        // The restore button's object lives until its first frame: it is tapped before that
-        Restore(shop);
+        // The restore button stays on the dia shop after its first frame: the player taps it
+        var restore = MenuWorld.Button(Kind.SHOP_DIA_RESTORE, Root.Find("RestoreButton").gameObject);
+        restore.TapButton();
         Assert.Equal("復元する購入情報はありません。", PopupText);
         Assert.False(Params.isConnecting);
         World.Popup.TapButton("OK");
 
         PlayerPrefs.SetString(CommonDefine.PREFS_PRODUCTID_SAVE, "201");
         PlayerPrefs.SetString(CommonDefine.PREFS_RECEIPT_SAVE, "receipt-201");
-        Restore(shop);
+        restore.TapButton();
         World.Settle();
         Assert.Equal(("購入が確認できませんでした。", "50"), (PopupText, MenuWorld.Find.headerDiaText.text));
         Assert.Equal("201", PlayerPrefs.GetString(CommonDefine.PREFS_PRODUCTID_SAVE));
         Assert.Empty(Engine.Errors);
-    }
-
-    static void Restore(DiaContent shop)
-    {
-        var restore = MenuWorld.Add<RestoreButton>(Root, "RestoreButton");
-        restore.diaContentObject = shop.gameObject;
-        restore.TapRestoreButton();
     }
 
     [Fact]
