@@ -111,17 +111,11 @@ public sealed class Server
     {
         int action = Int(f["action_id"]);
         var r = new JsonObject { ["result"] = true, ["errCode"] = "", ["menteEndTime"] = "", ["update_version"] = Version(false, "", "") };
-        // The client checks the version before the maintenance, and either one stops the request.
-        if (Outdated(f["versionId"]))
-        {
-            r["update_version"] = Version(true, LatestVersion!, UpdateUrl);
-            return Fail(r, "");
-        }
-        if (MaintenanceEndTime != "")
-        {
-            r["menteEndTime"] = MaintenanceEndTime;
-            return Fail(r, "");
-        }
+        // Either one stops the request; both are sent, and the client decides which it shows.
+        bool outdated = Outdated(f["versionId"]);
+        if (outdated) r["update_version"] = Version(true, LatestVersion!, UpdateUrl);
+        if (MaintenanceEndTime != "") r["menteEndTime"] = MaintenanceEndTime;
+        if (outdated || MaintenanceEndTime != "") return Fail(r, "");
         User? u;
         if (action == 1) u = NewUser();
         else if (!users.TryGetValue(f["userId"] ?? "", out u) || u.Data.authPass != f["authCode"])

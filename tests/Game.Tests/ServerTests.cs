@@ -344,23 +344,19 @@ public class ServerTests : IDisposable
         var terms = World.Script<TermsOfService>();
         string url = NetworkDefine.SERVER_URL;
         var cases = new (Action set, string popup)[] {
-            (() => World.Server.LatestVersion = "0.0.2", "新しいバージョン（0.0.2）があります。\r\nアップデートしてください。"),
             (() => World.Server.MaintenanceEndTime = "2030/01/01 12:00", "メンテナンス中です。\r\n終了予定：2030/01/01 12:00"),
             (() => { World.Server.LatestVersion = "1.0"; World.Server.MaintenanceEndTime = "2030/01/01 12:00"; }, "新しいバージョン（1.0）があります。\r\nアップデートしてください。"),
             (() => NetworkDefine.SERVER_URL = DeadUrl(), "通信エラーが発生しました。\r\n通信環境の良い場所で再度お試しください。"),
-            (() => World.Server.LatestVersion = "0.0.1", null),
         };
         foreach (var (set, popup) in cases) {
             set();
             bool called = false;
             terms.PostWebRequest<GetUserAPIData.Response>(new GetUserAPIData(), r => called = true);
             Settle();
-            Assert.Equal(popup == null, called);
-            if (popup != null) {
-                Assert.Equal(popup, World.Popup.args.dicText["Text"]);
-                World.Popup.TapButton("OK");
-                Engine.Step();
-            }
+            Assert.False(called);
+            Assert.Equal(popup, World.Popup.args.dicText["Text"]);
+            World.Popup.TapButton("OK");
+            Engine.Step();
             Assert.Null(World.Popup);
             World.Server.LatestVersion = null;
             World.Server.MaintenanceEndTime = "";

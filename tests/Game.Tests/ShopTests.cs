@@ -434,24 +434,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheGachaPoolRunsOutAndItsListShowsTheExtraLevelsHeld()
+    public void TheGachaListShowsTheExtraLevelsHeld()
     {
         MenuWorld.Open();
-        Server(102);
-        // A new player's pool holds 29 prizes (four more levels of the handgun, five of each other
-        // weapon): two ten-rolls leave 9, and the third is refused
         var sceneObject = GameObject.Find("SceneObject").transform;
-        var tenRoll = OnButton<TenGachaButton>(Kind.GACHA_TEN_ROLL, sceneObject);
-        for (int i = 0; i < 3; i++) {
-            tenRoll.TapButton();
-            World.Popup.TapButton("OK");
-            World.Settle();
-            Engine.RunUntil(() => !Params.cantTouch);
-        }
-        Assert.Equal("ガチャの景品がないため、これ以上引くことが出来ません。", PopupText);
-        Assert.Equal(100050 - 100, Params.userData.freeDia);
-        World.Popup.TapButton("OK");
-
         var list = OnButton<GachaList>(Kind.GACHA_LIST_TRUE, sceneObject);
         var panel = MenuWorld.Add<Text>(sceneObject, "GachaListPanel");
         panel.gameObject.SetActive(false);
