@@ -249,8 +249,7 @@ public sealed class Server
     {
         var chara = u.Charas.Find(c => c.charaId == charaId);
         if (chara == null) u.Charas.Add(chara = new TblCharaPossession { userId = u.Data.userId, charaId = charaId });
-        var ids = ReinforceRows(charaId).Select(x => Txt(x, "reinforceId")).Distinct().ToList();
-        if (ids.Count == 0) ids = new List<string> { "001", "002", "003", "004", "005", "006" };  // the ids the training screen shows
+        var ids = Rows("MstCharacterReinforce").Select(x => Txt(x, "reinforceId")).Distinct().ToList();
         foreach (string rid in ids)
             if (!u.Reinforces.Exists(x => x.charaId == charaId && x.reinforceId == rid))
                 u.Reinforces.Add(new TblCharaReinforce { userId = u.Data.userId, charaId = charaId, reinforceId = rid, level = 1 });
@@ -296,7 +295,7 @@ public sealed class Server
         var rein = u.Reinforces.Find(x => x.charaId == charaId && x.reinforceId == reinforceId);
         var chara = u.Charas.Find(x => x.charaId == charaId);
         if (rein == null || chara == null) return BadRequest;
-        var mst = ReinforceRows(charaId!).Find(x => Txt(x, "reinforceId") == reinforceId);
+        var mst = Rows("MstCharacterReinforce").Find(x => Txt(x, "reinforceId") == reinforceId);
         if (rein.level >= Num(mst, "maxLevel", DefaultMaxLevel)) return "EC0005";
         int need = pay ? NeedCoin(Txt(mst, "levelUpTblId"), rein.level) : 0;
         if (chara.exp < need) return "EC0007";
@@ -314,28 +313,29 @@ public sealed class Server
         return null;
     }
 
-    // The request names no stage, so the stage is the one last started (or named by the request, if it does).
+    // The request names no stage, so the stage is the one last started.
     string? FinishStage(User u, NameValueCollection f)
     {
-        var p = f["stageId"] != null ? new Playing(Int(f["scenarioId"]), Int(f["chapterId"]), Int(f["stageId"]), f["charaId"]) : u.Playing;
+        var p = u.Playing;
         u.Playing = null;
         bool clear = Flag(f["clearFlg"]);
         if (p != null)
         {
             var row = u.Stages.Find(x => x.scenarioId == p.Scenario && x.chapterId == p.Chapter && x.stageId == p.Stage);
             if (row == null) u.Stages.Add(row = new TblStage { userId = u.Data.userId, scenarioId = p.Scenario, chapterId = p.Chapter, stageId = p.Stage });
+            var mst = Rows("MstStage").Find(x => Num(x, "scenarioId", 0) == p.Scenario && Num(x, "chapterId", 0) == p.Chapter && Num(x, "stageId", 0) == p.Stage);
+            // The character that played, as GameResources picks it: the stage's own one until the stage is cleared, else the main one.
+            string charaId = mst != null && row.clearFlg != "1" && Txt(mst, "characterId") != "000" ? Txt(mst, "characterId") : p.Chara ?? "";
             if (clear) row.clearFlg = "1";
             if (Flag(f["mission1"])) row.mission1 = "1";
             if (Flag(f["mission2"])) row.mission2 = "1";
             if (Flag(f["mission3"])) row.mission3 = "1";
             if (clear)
             {
-                var mst = Rows("MstStage").Find(x => Num(x, "scenarioId", 0) == p.Scenario && Num(x, "chapterId", 0) == p.Chapter && Num(x, "stageId", 0) == p.Stage);
                 int times = Flag(f["adsFlg"]) ? 2 : 1;  // the ad on the result screen doubles the reward
                 AddCoin(u.Data, Num(mst, "coin", DefaultStageReward) * times);
-                string stageChara = Txt(mst, "characterId");
-                string charaId = p.Chara ?? (stageChara is "" or "000" ? "001" : stageChara);
-                Chara(u, charaId).exp += Num(mst, "exp", DefaultStageReward) * times;
+                var chara = u.Charas.Find(x => x.charaId == charaId);  // none for a character the player does not hold
+                if (chara != null) chara.exp += Num(mst, "exp", DefaultStageReward) * times;
             }
         }
         // enemyInfo is "enemyId,count|enemyId,count"
@@ -410,7 +410,7 @@ public sealed class Server
         if (scenarioId <= 0 || chapterId <= 0) return BadRequest;
         var stageIds = Rows("MstStage").Where(x => Num(x, "scenarioId", 0) == scenarioId && Num(x, "chapterId", 0) == chapterId)
             .Select(x => Num(x, "stageId", 0)).ToList();
-        if (stageIds.Count == 0) stageIds = Enumerable.Range(1, 10).ToList();  // CommonDefine.MAX_STAGE_NUM
+        if (stageIds.Count == 0) return BadRequest;  // a chapter with no stages
         foreach (int stageId in stageIds)
         {
             var row = u.Stages.Find(x => x.scenarioId == scenarioId && x.chapterId == chapterId && x.stageId == stageId);
@@ -432,9 +432,6 @@ public sealed class Server
 
     int NeedCoin(string levelUpTblId, int level) =>
         Num(Rows("MstLevelUp").Find(x => Txt(x, "levelUpTblId") == levelUpTblId && Num(x, "nowLevel", 0) == level), "needCoin", level * 100);
-
-    List<JsonObject> ReinforceRows(string charaId) =>
-        Rows("MstCharacterReinforce").Where(x => x["characterId"] == null || Txt(x, "characterId") == charaId).ToList();
 
     // Weapons a player can hold (MstWeapon rows that are not a character's own weapon).
     List<string> WeaponIds()

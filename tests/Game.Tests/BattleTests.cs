@@ -200,9 +200,9 @@ public class BattleTests
         }
     }
 
-    /// <summary>A registered player holding the loadout's weapons (at the levels given) starts the saved
-    /// stage, as the stage decision does: the stage-start request, then the Game scene.</summary>
-    static GameScene Play(int scenario, int chapter, int stage, string loadout = "01001,-1,-1", int level = 1, int exLevel = 1, bool tutorial = false)
+    /// <summary>A registered player holding the loadout's weapons (at the levels given), with the main
+    /// character given, starts the saved stage, as the stage decision does: the stage-start request, then the Game scene.</summary>
+    static GameScene Play(int scenario, int chapter, int stage, string loadout = "01001,-1,-1", int level = 1, int exLevel = 1, bool tutorial = false, string main = "001")
     {
         Open();
         UnityEngine.Networking.UnityWebRequest.exchanged -= Record;
@@ -212,6 +212,7 @@ public class BattleTests
         PlayerPrefs.SetInt("LastChapterNumber", chapter);
         PlayerPrefs.SetInt("LastStageNumber", stage);
         PlayerPrefs.SetString("WeaponEdit1", loadout);
+        PlayerPrefs.SetString("LastMainCharacterId", main);
         foreach (var id in loadout.Split(',').Where(id => id != "-1" && !Player.userWeapon.Exists(w => w.weaponId == id))) {
             Player.userWeapon.Add(new TblWeaponPossession { weaponId = id });
         }
@@ -221,7 +222,7 @@ public class BattleTests
         start.SetRequest("scenarioId", scenario);
         start.SetRequest("chapterId", chapter);
         start.SetRequest("stageId", stage);
-        start.SetRequest("charaId", "001");
+        start.SetRequest("charaId", main);
         bool started = Player.isTutorialTarget = tutorial;
         if (!tutorial) World.Script<MenuScene>().PostWebRequest<StartStageAPIData.Response>(start, res => started = res.result);
         Assert.True(Engine.RunUntil(() => started));
@@ -341,7 +342,9 @@ public class BattleTests
     public void J9_StageResult()
     {
         IMobileSdkAdsUnityPlugin.visibility.Clear();
-        var game = Play(1, 1, 1);
+        // Stage 1-1-1 has its own character (001): it plays, not the main character chosen (002)
+        var game = Play(1, 1, 1, main: "002");
+        Assert.Equal("001", game.gameResources.characterId);
         int coin = Player.userData.coin;
         game.GameClear();
         var result = game.gameResult;
@@ -361,6 +364,7 @@ public class BattleTests
             new[] { "clearFlg", "mission1", "mission2", "mission3", "continueCount", "adsFlg", "weaponInfo", "enemyInfo" }.Select(k => report[k]));
         Assert.Equal(coin + 200, Player.userData.coin);
         Assert.Equal(1000, Player.userCharaPossession.Single(c => c.charaId == "001").exp);
+        Assert.DoesNotContain(Player.userCharaPossession, c => c.charaId == "002");
         var cleared = Player.userStage.Single(st => st.scenarioId == 1 && st.chapterId == 1 && st.stageId == 1);
         Assert.Equal(new[] { "1", "1", "1", "1" }, new[] { cleared.clearFlg, cleared.mission1, cleared.mission2, cleared.mission3 });
         Assert.Equal(0, PlayerPrefs.GetInt("clearFlg"));
