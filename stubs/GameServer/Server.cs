@@ -1,6 +1,6 @@
 // Plain stand-in for the game's server (the service at .../spagun/API/Service.php that APIData.Post
 // calls). It keeps each user in memory and answers every action id of NetworkDefine with the JSON of
-// the matching *APIData.Response class.
+// the matching *APIData.Response class. Its shop and gacha rows are the Mst*.json files beside it.
 using System.Collections.Specialized;
 using System.Net;
 using System.Text;
@@ -17,7 +17,7 @@ public sealed class Server
     const int StartDia = 50, StartCoin = 1000;              // what a new user gets
     const int HealDia = 1, GachaDia = 5, ContinueDia = 1;   // StaminaRecoveryButton, GachaButton, GameScene
     const int StageStamina = 10, AdsDia = 1, AdsSeconds = 1800;
-    const int DefaultMaxLevel = 10, DefaultMaxExLevel = 5, DefaultWeaponPrice = 1000, DefaultStageReward = 100;
+    const int DefaultMaxLevel = 10, DefaultStageReward = 100;
     const string AuthError = "EC0101", BadRequest = "EC0100";  // codes the client shows as a plain error popup
     const string Path = "/spagun/API/Service.php";
     const string All = "userData userWeapon userCharaPossession userCharaReinforce userStage userEnemy";
@@ -33,9 +33,6 @@ public sealed class Server
         [101] = "debugResult userData userCharaPossession", [102] = "debugResult", [103] = "debugResult",
         [104] = "debugResult userData userWeapon", [105] = "debugResult userCharaPossession userCharaReinforce",
     };
-
-    const string DefaultCoinShop = """[{"itemId":"101","coin":1000,"price":10},{"itemId":"102","coin":5500,"price":50},{"itemId":"103","coin":12000,"price":100}]""";
-    const string DefaultDiaShop = """[{"itemId":"201","dia":10,"bonusDia":0,"price":120},{"itemId":"202","dia":50,"bonusDia":5,"price":600},{"itemId":"203","dia":100,"bonusDia":15,"price":1200}]""";
 
     static readonly JsonSerializerOptions Json = new() { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -125,8 +122,8 @@ public sealed class Server
         string? err = action switch
         {
             1 or 2 or 3 => null,
-            4 => List(r, "itemList", Rows("MstShopDia", DefaultDiaShop)),
-            5 => List(r, "itemList", Rows("MstShopCoin", DefaultCoinShop)),
+            4 => List(r, "itemList", Rows("MstShopDia", DataDir)),
+            5 => List(r, "itemList", Rows("MstShopCoin", DataDir)),
             6 => "EC9101",  // a store purchase the stand-in cannot confirm
             7 => PurchaseCoin(u, f["itemId"]),
             8 => HealStamina(u),
@@ -138,7 +135,7 @@ public sealed class Server
             14 or 15 => Roll(r, u, action == 14 ? 1 : 10),
             16 => WatchAds(u.Data),
             17 => GachaList(r, u),
-            18 => List(r, "itemList", ShopWeapons().Select(w => WithLevel(w, u)).ToList()),
+            18 => List(r, "itemList", Rows("MstShopWeapon", DataDir).Select(w => WithLevel(w, u)).ToList()),
             19 => PurchaseWeapon(u, f["weaponId"]),
             100 => DebugClearChapter(u, Int(f["scenarioId"]), Int(f["chapterId"])),
             101 => Debug(() => Chara(u, f["charaId"] ?? "001").exp += 100000),
@@ -210,6 +207,8 @@ public sealed class Server
         };
         u.Weapons.Add(new TblWeaponPossession { userId = id, weaponId = "01001" });
         Chara(u, "001");
+        // The tutorial stage (0-0-0) sends no result: a player past it holds it as cleared.
+        u.Stages.Add(new TblStage { userId = id, clearFlg = "1" });
         users[id] = u;
         return u;
     }
@@ -260,7 +259,7 @@ public sealed class Server
 
     string? PurchaseCoin(User u, string? itemId)
     {
-        var item = Rows("MstShopCoin", DefaultCoinShop).Find(x => Txt(x, "itemId") == itemId);
+        var item = Rows("MstShopCoin", DataDir).Find(x => Txt(x, "itemId") == itemId);
         if (item == null) return BadRequest;
         if (!SpendDia(u.Data, Num(item, "price", 0))) return "EC0001";
         AddCoin(u.Data, Num(item, "coin", 0));
@@ -355,11 +354,11 @@ public sealed class Server
     // or one more exLevel of a held one.
     string? Roll(JsonObject r, User u, int count)
     {
-        var items = GachaItems();
+        var items = Rows("MstGachaItem", DataDir);
         int Left(JsonObject item)
         {
             var w = u.Weapons.Find(x => x.weaponId == Txt(item, "weaponId"));
-            return MaxExLevel(item) - (w?.exLevel ?? 0);
+            return Num(item, "maxExLevel", 0) - (w?.exLevel ?? 0);
         }
         if (items.Sum(x => Math.Max(0, Left(x))) < count) return "EC0006";
         if (!SpendDia(u.Data, GachaDia * count)) return "EC0001";
@@ -379,7 +378,7 @@ public sealed class Server
 
     string? GachaList(JsonObject r, User u)
     {
-        var items = GachaItems().Select(x => x.DeepClone().AsObject()).ToList();
+        var items = Rows("MstGachaItem", DataDir).Select(x => x.DeepClone().AsObject()).ToList();
         foreach (var item in items)
             item["exLevel"] = u.Weapons.Find(w => w.weaponId == Txt(item, "weaponId"))?.exLevel ?? 0;
         r["probability"] = items.Count == 0 ? 0f : 100f / items.Count;
@@ -396,9 +395,9 @@ public sealed class Server
 
     string? PurchaseWeapon(User u, string? weaponId)
     {
-        var item = ShopWeapons().Find(x => Txt(x, "weaponId") == weaponId);
+        var item = Rows("MstShopWeapon", DataDir).Find(x => Txt(x, "weaponId") == weaponId);
         if (item == null || u.Weapons.Exists(x => x.weaponId == weaponId)) return BadRequest;
-        int price = Num(item, "price", DefaultWeaponPrice);
+        int price = Num(item, "price", 0);
         if (u.Data.coin < price) return "EC0008";  // the code WeaponContent shows for too few coins
         u.Data.coin -= price;
         u.Weapons.Add(new TblWeaponPossession { userId = u.Data.userId, weaponId = weaponId! });
@@ -420,34 +419,20 @@ public sealed class Server
         return null;
     }
 
-    // ---- master data: <resourcesDir>/Master/<RowClass>.json, {"rows":[...]} ----
+    // ---- data: <RowClass>.json, {"rows":[...]}: the master data in <resourcesDir>/Master, the shop and gacha rows in DataDir ----
 
-    List<JsonObject> Rows(string rowClass, string? fallback = null)
+    // The shop and gacha rows: this project's Mst*.json files, copied beside the program.
+    static readonly string DataDir = AppContext.BaseDirectory;
+
+    List<JsonObject> Rows(string rowClass, string? dir = null)
     {
-        string file = System.IO.Path.Combine(resourcesDir, "Master", rowClass + ".json");
-        JsonNode? root = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)) : fallback != null ? JsonNode.Parse(fallback) : null;
-        var rows = root as JsonArray ?? root?["rows"] as JsonArray;
+        string file = System.IO.Path.Combine(dir ?? System.IO.Path.Combine(resourcesDir, "Master"), rowClass + ".json");
+        var rows = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file))?["rows"] as JsonArray : null;
         return rows?.OfType<JsonObject>().ToList() ?? new List<JsonObject>();
     }
 
     int NeedCoin(string levelUpTblId, int level) =>
         Num(Rows("MstLevelUp").Find(x => Txt(x, "levelUpTblId") == levelUpTblId && Num(x, "nowLevel", 0) == level), "needCoin", level * 100);
-
-    // Weapons a player can hold (MstWeapon rows that are not a character's own weapon).
-    List<string> WeaponIds()
-    {
-        var ids = Rows("MstWeapon").Where(x => Txt(x, "charaWeaponFlg") != "1").Select(x => Txt(x, "weaponId")).Where(x => x != "").ToList();
-        return ids.Count > 0 ? ids : new List<string> { "01001" };
-    }
-
-    List<JsonObject> ShopWeapons()
-    {
-        var rows = Rows("MstShopWeapon");
-        return rows.Count > 0 ? rows : WeaponIds().Select(id => new JsonObject
-        {
-            ["weaponId"] = id, ["price"] = DefaultWeaponPrice, ["chapterId"] = 0, ["specialEffectsChapterId"] = 0, ["scenarioId"] = 0,
-        }).ToList();
-    }
 
     // A shop row with level = the user's level of that weapon, 0 when not held (WeaponContent reads it so).
     static JsonObject WithLevel(JsonObject row, User u)
@@ -456,14 +441,6 @@ public sealed class Server
         copy["level"] = u.Weapons.Find(w => w.weaponId == Txt(row, "weaponId"))?.level ?? 0;
         return copy;
     }
-
-    List<JsonObject> GachaItems()
-    {
-        var rows = Rows("MstGachaItem");
-        return rows.Count > 0 ? rows : WeaponIds().Select(id => new JsonObject { ["weaponId"] = id, ["exLevel"] = 0, ["maxExLevel"] = DefaultMaxExLevel }).ToList();
-    }
-
-    static int MaxExLevel(JsonObject item) => Math.Max(1, Num(item, "maxExLevel", DefaultMaxExLevel));
 
     // ---- small parsers ----
 

@@ -229,13 +229,25 @@ public class ShopTests
     public void J15_TheWeaponShopListsByKindAndSellsForCoin()
     {
         MenuWorld.Open();
-        // A player who has played chapter 1 (the server's debug clear), as the shop's progress rule reads it
-        Server(100, "scenarioId", "1", "chapterId", "1");
+        // Fresh from the tutorial: the handgun is held, the other weapons wait for a stage cleared
         var content = ShopScreen();
         World.Settle();
         var handgun = content.transform.Find("01001");
         Assert.True(handgun.Find("Mask").gameObject.activeSelf && !handgun.GetComponent<WeaponDetailButton>().sellFlag);
+        content.TapTabButton(2);
+        Engine.Step();
+        Assert.False(content.transform.Find("02001").GetComponent<WeaponDetailButton>().sellFlag);
 
+        // The first stage cleared (coin 1,000 + 100), the shop opened again sells them
+        Server(NetworkDefine.ACTION_ID_START_STAGE, "scenarioId", "1", "chapterId", "1", "stageId", "1", "charaId", "001");
+        Server(NetworkDefine.ACTION_ID_FINISH_STAGE, "clearFlg", "1");
+        var viewport = content.transform.parent;
+        Object.Destroy(content.gameObject);
+        Engine.Step();
+        content = MenuWorld.Add<WeaponContent>(viewport, "Content");
+        MenuWorld.Set(content, "WeaponItemPrefabs", Resources.Load<GameObject>("Menu/WeaponShopItem"));
+        Engine.Step();
+        World.Settle();
         content.TapTabButton(2);
         Engine.Step();
         var magnum = content.transform.Find("02001");
@@ -246,17 +258,25 @@ public class ShopTests
         Assert.Contains("コイン1,000個", PopupText);
         World.Popup.TapButton("OK");
         World.Settle();
-        Assert.Equal(("購入しました", "0"), (PopupText, MenuWorld.Find.headerCoinText.text));
+        Assert.Equal(("購入しました", "100"), (PopupText, MenuWorld.Find.headerCoinText.text));
         World.Popup.TapButton("OK");
         Engine.Step();
         Assert.True(content.transform.Find("02001").Find("Mask").gameObject.activeSelf);
         Assert.Contains(Params.userWeapon, w => w.weaponId == "02001");
 
-        // With no coin left the next weapon is refused before the server is asked
+        // With too few coins left the next weapon is refused before the server is asked
         content.TapTabButton(3);
         Engine.Step();
         content.transform.Find("03001").GetComponent<WeaponDetailButton>().TapButton();
         Assert.Equal("コインが足りません。", PopupText);
+        World.Popup.TapButton("OK");
+
+        // A weapon of a chapter not yet passed stays locked and says which chapter unlocks it
+        content.TapTabButton(4);
+        Engine.Step();
+        var locked = content.transform.Find("04001");
+        Assert.True(locked.Find("Mask").gameObject.activeSelf && !locked.GetComponent<WeaponDetailButton>().sellFlag);
+        Assert.Equal("Chapter 1 CLEAR", Text(locked, "Mask/UnlockArea/UnlockText"));
         Assert.Empty(Engine.Errors);
     }
 
