@@ -1,6 +1,6 @@
 // Plain stand-in for the game's server (the service at .../spagun/API/Service.php that APIData.Post
 // calls). It keeps each user in memory and answers every action id of NetworkDefine with the JSON of
-// the matching *APIData.Response class.
+// the matching *APIData.Response class. Its shop and gacha rows are the Mst*.json files beside it.
 using System.Collections.Specialized;
 using System.Net;
 using System.Text;
@@ -17,7 +17,7 @@ public sealed class Server
     const int StartDia = 50, StartCoin = 1000;              // what a new user gets
     const int HealDia = 1, GachaDia = 5, ContinueDia = 1;   // StaminaRecoveryButton, GachaButton, GameScene
     const int StageStamina = 10, AdsDia = 1, AdsSeconds = 1800;
-    const int DefaultMaxLevel = 10, DefaultMaxExLevel = 5, DefaultWeaponPrice = 1000, DefaultStageReward = 100;
+    const int DefaultMaxLevel = 10, DefaultStageReward = 100;
     const string AuthError = "EC0101", BadRequest = "EC0100";  // codes the client shows as a plain error popup
     const string Path = "/spagun/API/Service.php";
     const string All = "userData userWeapon userCharaPossession userCharaReinforce userStage userEnemy";
@@ -33,9 +33,6 @@ public sealed class Server
         [101] = "debugResult userData userCharaPossession", [102] = "debugResult", [103] = "debugResult",
         [104] = "debugResult userData userWeapon", [105] = "debugResult userCharaPossession userCharaReinforce",
     };
-
-    const string DefaultCoinShop = """[{"itemId":"101","coin":1000,"price":10},{"itemId":"102","coin":5500,"price":50},{"itemId":"103","coin":12000,"price":100}]""";
-    const string DefaultDiaShop = """[{"itemId":"201","dia":10,"bonusDia":0,"price":120},{"itemId":"202","dia":50,"bonusDia":5,"price":600},{"itemId":"203","dia":100,"bonusDia":15,"price":1200}]""";
 
     static readonly JsonSerializerOptions Json = new() { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -111,17 +108,11 @@ public sealed class Server
     {
         int action = Int(f["action_id"]);
         var r = new JsonObject { ["result"] = true, ["errCode"] = "", ["menteEndTime"] = "", ["update_version"] = Version(false, "", "") };
-        // The client checks the version before the maintenance, and either one stops the request.
-        if (Outdated(f["versionId"]))
-        {
-            r["update_version"] = Version(true, LatestVersion!, UpdateUrl);
-            return Fail(r, "");
-        }
-        if (MaintenanceEndTime != "")
-        {
-            r["menteEndTime"] = MaintenanceEndTime;
-            return Fail(r, "");
-        }
+        // Either one stops the request; both are sent, and the client decides which it shows.
+        bool outdated = Outdated(f["versionId"]);
+        if (outdated) r["update_version"] = Version(true, LatestVersion!, UpdateUrl);
+        if (MaintenanceEndTime != "") r["menteEndTime"] = MaintenanceEndTime;
+        if (outdated || MaintenanceEndTime != "") return Fail(r, "");
         User? u;
         if (action == 1) u = NewUser();
         else if (!users.TryGetValue(f["userId"] ?? "", out u) || u.Data.authPass != f["authCode"])
@@ -131,8 +122,8 @@ public sealed class Server
         string? err = action switch
         {
             1 or 2 or 3 => null,
-            4 => List(r, "itemList", Rows("MstShopDia", DefaultDiaShop)),
-            5 => List(r, "itemList", Rows("MstShopCoin", DefaultCoinShop)),
+            4 => List(r, "itemList", Rows("MstShopDia", DataDir)),
+            5 => List(r, "itemList", Rows("MstShopCoin", DataDir)),
             6 => "EC9101",  // a store purchase the stand-in cannot confirm
             7 => PurchaseCoin(u, f["itemId"]),
             8 => HealStamina(u),
@@ -144,7 +135,7 @@ public sealed class Server
             14 or 15 => Roll(r, u, action == 14 ? 1 : 10),
             16 => WatchAds(u.Data),
             17 => GachaList(r, u),
-            18 => List(r, "itemList", ShopWeapons().Select(w => WithLevel(w, u)).ToList()),
+            18 => List(r, "itemList", Rows("MstShopWeapon", DataDir).Select(w => WithLevel(w, u)).ToList()),
             19 => PurchaseWeapon(u, f["weaponId"]),
             100 => DebugClearChapter(u, Int(f["scenarioId"]), Int(f["chapterId"])),
             101 => Debug(() => Chara(u, f["charaId"] ?? "001").exp += 100000),
@@ -216,6 +207,8 @@ public sealed class Server
         };
         u.Weapons.Add(new TblWeaponPossession { userId = id, weaponId = "01001" });
         Chara(u, "001");
+        // The tutorial stage (0-0-0) sends no result: a player past it holds it as cleared.
+        u.Stages.Add(new TblStage { userId = id, clearFlg = "1" });
         users[id] = u;
         return u;
     }
@@ -255,8 +248,7 @@ public sealed class Server
     {
         var chara = u.Charas.Find(c => c.charaId == charaId);
         if (chara == null) u.Charas.Add(chara = new TblCharaPossession { userId = u.Data.userId, charaId = charaId });
-        var ids = ReinforceRows(charaId).Select(x => Txt(x, "reinforceId")).Distinct().ToList();
-        if (ids.Count == 0) ids = new List<string> { "001", "002", "003", "004", "005", "006" };  // the ids the training screen shows
+        var ids = Rows("MstCharacterReinforce").Select(x => Txt(x, "reinforceId")).Distinct().ToList();
         foreach (string rid in ids)
             if (!u.Reinforces.Exists(x => x.charaId == charaId && x.reinforceId == rid))
                 u.Reinforces.Add(new TblCharaReinforce { userId = u.Data.userId, charaId = charaId, reinforceId = rid, level = 1 });
@@ -267,7 +259,7 @@ public sealed class Server
 
     string? PurchaseCoin(User u, string? itemId)
     {
-        var item = Rows("MstShopCoin", DefaultCoinShop).Find(x => Txt(x, "itemId") == itemId);
+        var item = Rows("MstShopCoin", DataDir).Find(x => Txt(x, "itemId") == itemId);
         if (item == null) return BadRequest;
         if (!SpendDia(u.Data, Num(item, "price", 0))) return "EC0001";
         AddCoin(u.Data, Num(item, "coin", 0));
@@ -302,7 +294,7 @@ public sealed class Server
         var rein = u.Reinforces.Find(x => x.charaId == charaId && x.reinforceId == reinforceId);
         var chara = u.Charas.Find(x => x.charaId == charaId);
         if (rein == null || chara == null) return BadRequest;
-        var mst = ReinforceRows(charaId!).Find(x => Txt(x, "reinforceId") == reinforceId);
+        var mst = Rows("MstCharacterReinforce").Find(x => Txt(x, "reinforceId") == reinforceId);
         if (rein.level >= Num(mst, "maxLevel", DefaultMaxLevel)) return "EC0005";
         int need = pay ? NeedCoin(Txt(mst, "levelUpTblId"), rein.level) : 0;
         if (chara.exp < need) return "EC0007";
@@ -320,28 +312,29 @@ public sealed class Server
         return null;
     }
 
-    // The request names no stage, so the stage is the one last started (or named by the request, if it does).
+    // The request names no stage, so the stage is the one last started.
     string? FinishStage(User u, NameValueCollection f)
     {
-        var p = f["stageId"] != null ? new Playing(Int(f["scenarioId"]), Int(f["chapterId"]), Int(f["stageId"]), f["charaId"]) : u.Playing;
+        var p = u.Playing;
         u.Playing = null;
         bool clear = Flag(f["clearFlg"]);
         if (p != null)
         {
             var row = u.Stages.Find(x => x.scenarioId == p.Scenario && x.chapterId == p.Chapter && x.stageId == p.Stage);
             if (row == null) u.Stages.Add(row = new TblStage { userId = u.Data.userId, scenarioId = p.Scenario, chapterId = p.Chapter, stageId = p.Stage });
+            var mst = Rows("MstStage").Find(x => Num(x, "scenarioId", 0) == p.Scenario && Num(x, "chapterId", 0) == p.Chapter && Num(x, "stageId", 0) == p.Stage);
+            // The character that played, as GameResources picks it: the stage's own one until the stage is cleared, else the main one.
+            string charaId = mst != null && row.clearFlg != "1" && Txt(mst, "characterId") != "000" ? Txt(mst, "characterId") : p.Chara ?? "";
             if (clear) row.clearFlg = "1";
             if (Flag(f["mission1"])) row.mission1 = "1";
             if (Flag(f["mission2"])) row.mission2 = "1";
             if (Flag(f["mission3"])) row.mission3 = "1";
             if (clear)
             {
-                var mst = Rows("MstStage").Find(x => Num(x, "scenarioId", 0) == p.Scenario && Num(x, "chapterId", 0) == p.Chapter && Num(x, "stageId", 0) == p.Stage);
                 int times = Flag(f["adsFlg"]) ? 2 : 1;  // the ad on the result screen doubles the reward
                 AddCoin(u.Data, Num(mst, "coin", DefaultStageReward) * times);
-                string stageChara = Txt(mst, "characterId");
-                string charaId = p.Chara ?? (stageChara is "" or "000" ? "001" : stageChara);
-                Chara(u, charaId).exp += Num(mst, "exp", DefaultStageReward) * times;
+                var chara = u.Charas.Find(x => x.charaId == charaId);  // none for a character the player does not hold
+                if (chara != null) chara.exp += Num(mst, "exp", DefaultStageReward) * times;
             }
         }
         // enemyInfo is "enemyId,count|enemyId,count"
@@ -361,11 +354,11 @@ public sealed class Server
     // or one more exLevel of a held one.
     string? Roll(JsonObject r, User u, int count)
     {
-        var items = GachaItems();
+        var items = Rows("MstGachaItem", DataDir);
         int Left(JsonObject item)
         {
             var w = u.Weapons.Find(x => x.weaponId == Txt(item, "weaponId"));
-            return MaxExLevel(item) - (w?.exLevel ?? 0);
+            return Num(item, "maxExLevel", 0) - (w?.exLevel ?? 0);
         }
         if (items.Sum(x => Math.Max(0, Left(x))) < count) return "EC0006";
         if (!SpendDia(u.Data, GachaDia * count)) return "EC0001";
@@ -385,7 +378,7 @@ public sealed class Server
 
     string? GachaList(JsonObject r, User u)
     {
-        var items = GachaItems().Select(x => x.DeepClone().AsObject()).ToList();
+        var items = Rows("MstGachaItem", DataDir).Select(x => x.DeepClone().AsObject()).ToList();
         foreach (var item in items)
             item["exLevel"] = u.Weapons.Find(w => w.weaponId == Txt(item, "weaponId"))?.exLevel ?? 0;
         r["probability"] = items.Count == 0 ? 0f : 100f / items.Count;
@@ -402,9 +395,9 @@ public sealed class Server
 
     string? PurchaseWeapon(User u, string? weaponId)
     {
-        var item = ShopWeapons().Find(x => Txt(x, "weaponId") == weaponId);
+        var item = Rows("MstShopWeapon", DataDir).Find(x => Txt(x, "weaponId") == weaponId);
         if (item == null || u.Weapons.Exists(x => x.weaponId == weaponId)) return BadRequest;
-        int price = Num(item, "price", DefaultWeaponPrice);
+        int price = Num(item, "price", 0);
         if (u.Data.coin < price) return "EC0008";  // the code WeaponContent shows for too few coins
         u.Data.coin -= price;
         u.Weapons.Add(new TblWeaponPossession { userId = u.Data.userId, weaponId = weaponId! });
@@ -416,7 +409,7 @@ public sealed class Server
         if (scenarioId <= 0 || chapterId <= 0) return BadRequest;
         var stageIds = Rows("MstStage").Where(x => Num(x, "scenarioId", 0) == scenarioId && Num(x, "chapterId", 0) == chapterId)
             .Select(x => Num(x, "stageId", 0)).ToList();
-        if (stageIds.Count == 0) stageIds = Enumerable.Range(1, 10).ToList();  // CommonDefine.MAX_STAGE_NUM
+        if (stageIds.Count == 0) return BadRequest;  // a chapter with no stages
         foreach (int stageId in stageIds)
         {
             var row = u.Stages.Find(x => x.scenarioId == scenarioId && x.chapterId == chapterId && x.stageId == stageId);
@@ -426,37 +419,20 @@ public sealed class Server
         return null;
     }
 
-    // ---- master data: <resourcesDir>/Master/<RowClass>.json, {"rows":[...]} ----
+    // ---- data: <RowClass>.json, {"rows":[...]}: the master data in <resourcesDir>/Master, the shop and gacha rows in DataDir ----
 
-    List<JsonObject> Rows(string rowClass, string? fallback = null)
+    // The shop and gacha rows: this project's Mst*.json files, copied beside the program.
+    static readonly string DataDir = AppContext.BaseDirectory;
+
+    List<JsonObject> Rows(string rowClass, string? dir = null)
     {
-        string file = System.IO.Path.Combine(resourcesDir, "Master", rowClass + ".json");
-        JsonNode? root = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)) : fallback != null ? JsonNode.Parse(fallback) : null;
-        var rows = root as JsonArray ?? root?["rows"] as JsonArray;
+        string file = System.IO.Path.Combine(dir ?? System.IO.Path.Combine(resourcesDir, "Master"), rowClass + ".json");
+        var rows = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file))?["rows"] as JsonArray : null;
         return rows?.OfType<JsonObject>().ToList() ?? new List<JsonObject>();
     }
 
     int NeedCoin(string levelUpTblId, int level) =>
         Num(Rows("MstLevelUp").Find(x => Txt(x, "levelUpTblId") == levelUpTblId && Num(x, "nowLevel", 0) == level), "needCoin", level * 100);
-
-    List<JsonObject> ReinforceRows(string charaId) =>
-        Rows("MstCharacterReinforce").Where(x => x["characterId"] == null || Txt(x, "characterId") == charaId).ToList();
-
-    // Weapons a player can hold (MstWeapon rows that are not a character's own weapon).
-    List<string> WeaponIds()
-    {
-        var ids = Rows("MstWeapon").Where(x => Txt(x, "charaWeaponFlg") != "1").Select(x => Txt(x, "weaponId")).Where(x => x != "").ToList();
-        return ids.Count > 0 ? ids : new List<string> { "01001" };
-    }
-
-    List<JsonObject> ShopWeapons()
-    {
-        var rows = Rows("MstShopWeapon");
-        return rows.Count > 0 ? rows : WeaponIds().Select(id => new JsonObject
-        {
-            ["weaponId"] = id, ["price"] = DefaultWeaponPrice, ["chapterId"] = 0, ["specialEffectsChapterId"] = 0, ["scenarioId"] = 0,
-        }).ToList();
-    }
 
     // A shop row with level = the user's level of that weapon, 0 when not held (WeaponContent reads it so).
     static JsonObject WithLevel(JsonObject row, User u)
@@ -465,14 +441,6 @@ public sealed class Server
         copy["level"] = u.Weapons.Find(w => w.weaponId == Txt(row, "weaponId"))?.level ?? 0;
         return copy;
     }
-
-    List<JsonObject> GachaItems()
-    {
-        var rows = Rows("MstGachaItem");
-        return rows.Count > 0 ? rows : WeaponIds().Select(id => new JsonObject { ["weaponId"] = id, ["exLevel"] = 0, ["maxExLevel"] = DefaultMaxExLevel }).ToList();
-    }
-
-    static int MaxExLevel(JsonObject item) => Math.Max(1, Num(item, "maxExLevel", DefaultMaxExLevel));
 
     // ---- small parsers ----
 
