@@ -6,7 +6,6 @@ using UnityEngine.Events;
 /// </summary>
 public class PopupBase : MonoBehaviour
 {
-    public PopupArgs args;
     public UnityAction<string> closeAction;
 
     /// <summary>

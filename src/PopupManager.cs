@@ -58,7 +58,6 @@ public class PopupManager : MonoBehaviour
         {
             popupBase = popup.AddComponent<PopupBase>();
         }
-        popupBase.args = args;
         if (callback != null)
         {
             popupBase.closeAction = kind => callback((T)(object)kind);

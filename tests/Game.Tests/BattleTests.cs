@@ -255,7 +255,7 @@ public class BattleTests
     static void Fall(GameScene game)
     {
         Bite(game.mainCharacter, game.mainCharacter.hp);
-        Assert.True(Engine.RunUntil(() => World.Popup?.args.resourcePath == "Popup/Game/Continue"), "no continue offered");
+        Assert.True(Engine.RunUntil(() => World.Popup?.name == PopupDefine.POPUP_GAME_CONTINUE + "(Clone)"), "no continue offered");
     }
 
     static bool Running(GameScene game) { return game.state == GameDefine.STATE_GAME_SCENE.StateStart; }

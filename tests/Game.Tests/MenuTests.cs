@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -235,9 +233,7 @@ public class MenuTests
     public void StageStartWithoutStaminaShowsThePopupAndStaysOnTheMenu()
     {
         MenuWorld.Open();
-        var users = (IDictionary)typeof(GameServer.Server).GetField("users", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(World.Server);
-        var user = users[Params.userData.userId];
-        MenuWorld.Set(user.GetType().GetField("Data").GetValue(user), "stamina", 5);
+        for (int i = 0; i < 10; i++) ShopTests.Server(NetworkDefine.ACTION_ID_START_STAGE, "scenarioId", "1", "chapterId", "1", "stageId", "1");
         int starts = 0;
         System.Action<string, IReadOnlyList<KeyValuePair<string, string>>, string> log = (url, form, body) => { if (form.Any(f => f.Key == "action_id" && f.Value == "11")) Interlocked.Increment(ref starts); };
         UnityWebRequest.exchanged += log;
@@ -251,8 +247,8 @@ public class MenuTests
         UnityWebRequest.exchanged -= log;
 
         Assert.Equal(1, starts);
-        Assert.Equal("スタミナが不足しています。", World.Popup.args.dicText["Text"]);
-        Assert.Equal(100, Params.userData.stamina);
+        Assert.Equal("スタミナが不足しています。", World.PopupText("Text"));
+        Assert.Equal(0, Params.userData.stamina);
         Engine.Run(1);
         Assert.Equal(CommonDefine.SCENE_NAME.MenuCommon, Params.nowScene);
         Assert.True(World.Loaded("MenuStageSelect") && !World.Loaded("Scenario"));

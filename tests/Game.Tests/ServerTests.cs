@@ -153,7 +153,7 @@ public class ServerTests : IDisposable
 
         var reply = Last<GetUserAPIData.Response>(NetworkDefine.ACTION_ID_GET_USER).reply;
         Assert.Equal((false, "EC0101"), (reply.result, reply.errCode));
-        Assert.Equal(UnexpectedError, World.Popup.args.dicText["Text"]);
+        Assert.Equal(UnexpectedError, World.PopupText("Text"));
         Assert.Null(Params.userData);
         Engine.Run(3f);
         Assert.True(World.Loaded("Title"));
@@ -188,7 +188,7 @@ public class ServerTests : IDisposable
         World.RunTo("Title");
         Settle();
         Assert.Null(Last(NetworkDefine.ACTION_ID_FINISH_STAGE));
-        Assert.StartsWith("通信エラー", World.Popup.args.dicText["Text"]);
+        Assert.StartsWith("通信エラー", World.PopupText("Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("clearFlg"));
 
         Relaunch(false);
@@ -233,7 +233,7 @@ public class ServerTests : IDisposable
             button.TapButton();
             Settle();
             var popup = World.Popup;
-            string text = popup.args.dicText["Text"];
+            string text = World.PopupText("Text");
             popup.TapButton("OK");
             Engine.Step();
             return text;
@@ -354,7 +354,7 @@ public class ServerTests : IDisposable
             terms.PostWebRequest<GetUserAPIData.Response>(new GetUserAPIData(), r => called = true);
             Settle();
             Assert.False(called);
-            Assert.Equal(popup, World.Popup.args.dicText["Text"]);
+            Assert.Equal(popup, World.PopupText("Text"));
             World.Popup.TapButton("OK");
             Engine.Step();
             Assert.Null(World.Popup);

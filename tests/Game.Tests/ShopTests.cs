@@ -14,12 +14,12 @@ public class ShopTests
 
     static CommonParameters Params { get { return World.Common.commonParameters; } }
     static Transform Root { get { return GameObject.Find(MenuDefine.MENU_OBJ_SCENE_OBJECTS).transform; } }
-    static string PopupText { get { return World.Popup.args.dicText["Text"]; } }
+    static string PopupText { get { return World.PopupText("Text"); } }
     static string Text(Component on, string path) { return on.transform.Find(path).GetComponent<Text>().text; }
 
     /// <summary>Asks the server stand-in for an action as this player (its debug actions grant exp,
     /// dia or levels), then reloads the player's data into the menu as a new sign-in would.</summary>
-    static void Server(int action, params string[] fields)
+    internal static void Server(int action, params string[] fields)
     {
         var form = new Dictionary<string, string> { ["userId"] = PlayerPrefs.GetString("UserID"), ["authCode"] = PlayerPrefs.GetString("AuthPass") };
         for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
@@ -100,12 +100,11 @@ public class ShopTests
         Assert.Equal("1200 30 1200 60 35 25 0.025 6 0.2 2 8 2", string.Join(" ", values.Cast<Transform>().Select(t => t.GetComponent<Text>().text)));
 
         hp.TapButton();
-        var ask = World.Popup.args.dicText;
-        Assert.Equal("1 2 1200 1250 100,000 99,500 体力", string.Join(" ", new[] { "P1TextOld", "P1TextNew", "P2TextOld", "P2TextNew", "P3TextOld", "P3TextNew", "P2Text" }.Select(k => ask[k])));
+        Assert.Equal("1 2 1200 1250 100,000 99,500 体力", string.Join(" ", new[] { "P1TextOld", "P1TextNew", "P2TextOld", "P2TextNew", "P3TextOld", "P3TextNew", "P2Text" }.Select(World.PopupText)));
         World.Popup.TapButton("OK");
         World.Settle();
 
-        Assert.Equal(("Lv.1", "Lv.2"), (World.Popup.args.dicText["LvText1"], World.Popup.args.dicText["LvText2"]));
+        Assert.Equal(("Lv.1", "Lv.2"), (World.PopupText("LvText1"), World.PopupText("LvText2")));
         Assert.Equal(("Lv.2", "NEXT:1000"), (Text(hp, "CharacterLevelText"), Text(hp, "NeedExpText")));
         Assert.Equal(("1250", "99500"), (Text(values, "001"), grid.transform.parent.GetComponent<CharacterTraining>().charaExpText.text));
         Assert.Empty(Engine.Errors);
@@ -145,7 +144,7 @@ public class ShopTests
         var magnum = new GameObject("02001").AddComponent<WeaponEditSelectItem>();
         magnum.weaponData = Params.userWeapon.Find(w => w.weaponId == "02001");
         magnum.TapWeapon();
-        Assert.Equal("マグナム", World.Popup.args.dicText["NameText"]);
+        Assert.Equal("マグナム", World.PopupText("NameText"));
         World.Popup.TapButton("OK");
         Assert.Equal(("01001,02001,-1", "01001,-1,-1,-1"), (PlayerPrefs.GetString("WeaponEdit2"), PlayerPrefs.GetString("WeaponEdit1")));
 
@@ -195,12 +194,11 @@ public class ShopTests
         Assert.Equal(("1", "100"), (Text(content.transform.GetChild(0), "DetailFrame/LevelArea/LevelValue"), Text(content.transform.GetChild(0), "DetailFrame/PriceArea/CoinIcon/PriceText")));
 
         content.transform.parent.parent.GetComponent<WeaponTrainingScrollView>().ReinforceWeaponConfirmation("01001");
-        var ask = World.Popup.args.dicText;
-        Assert.Equal("1 2 1,000 900", string.Join(" ", new[] { "LevelTextOld", "LevelTextNew", "CoinTextOld", "CoinTextNew" }.Select(k => ask[k])));
+        Assert.Equal("1 2 1,000 900", string.Join(" ", new[] { "LevelTextOld", "LevelTextNew", "CoinTextOld", "CoinTextNew" }.Select(World.PopupText)));
         World.Popup.TapButton("OK");
         World.Settle();
 
-        Assert.Equal(("Lv.1", "Lv.2"), (World.Popup.args.dicText["LvText1"], World.Popup.args.dicText["LvText2"]));
+        Assert.Equal(("Lv.1", "Lv.2"), (World.PopupText("LvText1"), World.PopupText("LvText2")));
         var row = content.transform.GetChild(0);
         Assert.Equal(("2", "200", "2", "900"), (Text(row, "DetailFrame/LevelArea/LevelValue"), Text(row, "DetailFrame/PriceArea/CoinIcon/PriceText"), Text(detail.transform, "levelText"), MenuWorld.Find.headerCoinText.text));
         Assert.Empty(Engine.Errors);
@@ -368,7 +366,7 @@ public class ShopTests
         Server(NetworkDefine.ACTION_ID_START_STAGE, "scenarioId", "1", "chapterId", "1", "stageId", "1");
         World.Script<MenuStaminaTimeText>().StaminaUpdate();
         button.TapButton();
-        Assert.Equal(("50", "49"), (World.Popup.args.dicText["nowDia"], World.Popup.args.dicText["nextDia"]));
+        Assert.Equal(("50", "49"), (World.PopupText("nowDia"), World.PopupText("nextDia")));
         World.Popup.TapButton("OK");
         World.Settle();
         Assert.Equal("スタミナを回復しました", PopupText);

@@ -55,7 +55,25 @@ public static class World
         SceneManager.sceneChanged -= TitleVoices;
         SceneManager.sceneChanged += TitleVoices;
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-        return GameHost.Compose(Server.Url);
+        var common = GameHost.Compose(Server.Url);
+        PopupPrefabs();
+        return common;
+    }
+
+    /// <summary>The popup prefabs of PopupDefine hold the labels that PopupManager fills (missing art: placeholders).</summary>
+    static void PopupPrefabs()
+    {
+        string[] labels = { "Text", "NameText", "LvText1", "LvText2", "nowDia", "nextDia", "P2Text", "P1TextOld", "P1TextNew", "P2TextOld", "P2TextNew",
+            "P3TextOld", "P3TextNew", "LevelTextOld", "LevelTextNew", "CoinTextOld", "CoinTextNew" };
+        foreach (var path in typeof(PopupDefine).GetFields().Select(f => f.GetValue(null)).OfType<string>()) {
+            foreach (var label in labels) MenuWorld.Add<UnityEngine.UI.Text>(Resources.Load<GameObject>(path).transform, label);
+        }
+    }
+
+    /// <summary>A label of the newest open popup, as PopupManager filled it.</summary>
+    public static string PopupText(string label)
+    {
+        return Popup.transform.Find(label).GetComponent<UnityEngine.UI.Text>().text;
     }
 
     /// <summary>The title scene holds its two voice clips (missing art: blank placeholders).</summary>
