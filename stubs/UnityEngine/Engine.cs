@@ -196,7 +196,7 @@ namespace UnityEngine
             switch (co.waitingOn) {
                 case WaitForSeconds _ when Time.time < co.resumeTime: return;
                 case WaitUntil w when !w.predicate(): return;
-                case Coroutine c when !c.done: return;
+                case Coroutine c when !c.done || c.stopped: return;
                 case AsyncOperation a when !a.isDone: return;
                 case WaitForEndOfFrame _: return;
             }
@@ -217,7 +217,7 @@ namespace UnityEngine
                     }
                     if (current is WaitForSeconds wait) co.resumeTime = Time.time + wait.seconds;
                     if (current is WaitUntil until && until.predicate()) continue;
-                    if (current is Coroutine inner && inner.done) continue;
+                    if (current is Coroutine inner && inner.done && !inner.stopped) continue;
                     if (current is WaitForEndOfFrame) endOfFrame.Add(co);
                     co.waitingOn = current;
                     return;

@@ -227,14 +227,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = routine.done = true; }
 
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (var c in coroutines) if (c.stack.Contains(routine)) c.done = true;
+            foreach (var c in coroutines) if (c.stack.Contains(routine)) c.stopped = c.done = true;
         }
 
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
+        public void StopAllCoroutines() { foreach (var c in coroutines) c.stopped = c.done = true; }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
@@ -337,7 +337,8 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeTime;
-        internal bool done;
+        /// <summary>A stopped coroutine is done but does not wake those waiting on it, as in the engine.</summary>
+        internal bool done, stopped;
     }
 
     public sealed class WaitForSeconds : YieldInstruction

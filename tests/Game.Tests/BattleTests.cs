@@ -309,6 +309,14 @@ public class BattleTests
         Engine.Run(1);
         Assert.True(Running(game) && hero.transform.position.x > x);
 
+        // A pause in the middle of the enemy soldier's burst: it fires again after the resume.
+        Assert.True(Engine.RunUntil(() => Engine.LiveBehaviours().OfType<GameEnemyBullet>().Any()));
+        game.pauseButton.GetComponent<GamePauseButton>().TapButton();
+        Engine.Run(1);
+        var fired = Engine.LiveBehaviours().OfType<GameEnemyBullet>().ToList();
+        World.Popup.TapButton("OK");
+        Assert.True(Engine.RunUntil(() => Engine.LiveBehaviours().OfType<GameEnemyBullet>().Except(fired).Any(), 60), "no attack after the resume");
+
         // Continue with dia: the server takes one and the hero comes back where it fell.
         Fall(game);
         Assert.Equal(GameDefine.STATE_GAME_SCENE.StateGameOver, game.state);
