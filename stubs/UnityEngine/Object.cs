@@ -86,6 +86,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                     object v = f.GetValue(c);
                     if (v is Object && map.TryGetValue(v, out var mapped)) f.SetValue(c, mapped);
+                    else if (v is Events.UnityEvent) f.SetValue(c, Activator.CreateInstance(v.GetType()));  // its own event: run-time listeners are not serialized
                     else if (v is Object[] array) {
                         var copy = (Object[])array.Clone();
                         for (int i = 0; i < copy.Length; i++) {

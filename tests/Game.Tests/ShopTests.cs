@@ -128,10 +128,26 @@ public class ShopTests
         return edit;
     }
 
+    /// <summary>The loadout select screen's list, which clones a row from its prefab for each weapon the slot may take.</summary>
+    static Transform SelectList()
+    {
+        var row = Prefab("Menu/WeaponEditSelectItem", new[] { "WeaponNameText", "WeaponLevelText", "WeaponExLevelText", "WeaponKind", "WeaponCost/WeaponCostValue" }, "WeaponImage");
+        row.AddComponent<Button>();
+        row.AddComponent<WeaponEditSelectItem>();
+        row.AddComponent<MenuButton>().menuButtonKind = Kind.WEAPON_EDIT_SELECT_DECISION;
+        MenuWorld.Add<ScrollRect>(Root, "ScrollView");
+        var list = MenuWorld.Add<WeaponEditContent>(Root, "ScrollView/Viewport/Content");
+        MenuWorld.Set(list, "weaponItemPrefab", row);
+        Engine.Run(0.1f);
+        return list.transform;
+    }
+
     [Fact]
     public void J13_LoadoutsAreEditedAndSavedEachUnderItsOwnKey()
     {
         MenuWorld.Open();
+        Server(103);
+        Server(19, "weaponId", "03001");
         Server(19, "weaponId", "02001");
         GoTo(MenuDefine.MENU_SCENE_NAME.MenuWeaponEdit);
         var edit = EditScreen();
@@ -139,12 +155,13 @@ public class ShopTests
         Assert.Equal(("01001,-1,-1,-1", "ハンドガン"), (PlayerPrefs.GetString("WeaponEdit1"), Text(frames.GetChild(0), "WeaponName")));
         Assert.False(frames.GetChild(1).Find("WeaponName").gameObject.activeSelf);
 
-        // Loadout 2, second slot (as that frame's WEAPON_EDIT_SELECT button sets it), equips the magnum
+        // Loadout 2, second slot (as that frame's WEAPON_EDIT_SELECT button sets it): a click on the magnum's row equips it
         edit.TapButton(2);
         MenuParameters.editDetailIndex = 1;
-        var magnum = new GameObject("02001").AddComponent<WeaponEditSelectItem>();
-        magnum.weaponData = Params.userWeapon.Find(w => w.weaponId == "02001");
-        magnum.TapWeapon();
+        var rows = SelectList();
+        Assert.Equal("03001 02001", string.Join(" ", rows.Cast<Transform>().Select(r => r.name)));
+        var magnum = rows.GetChild(1).GetComponent<Button>();
+        magnum.onClick.Invoke();
         Assert.Equal("マグナム", World.Popup.args.dicText["NameText"]);
         World.Popup.TapButton("OK");
         Assert.Equal(("01001,02001,-1", "01001,-1,-1,-1"), (PlayerPrefs.GetString("WeaponEdit2"), PlayerPrefs.GetString("WeaponEdit1")));
@@ -155,7 +172,7 @@ public class ShopTests
         Assert.Equal(("マグナム", Color.yellow), (Text(frames.GetChild(1), "WeaponName"), edit.transform.Find("Edit2").GetComponent<Image>().color));
 
         // The weapon already in the slot comes off at once
-        magnum.TapWeapon();
+        magnum.onClick.Invoke();
         Assert.Null(World.Popup);
         Assert.Equal("01001,-1,-1", PlayerPrefs.GetString("WeaponEdit2"));
         Assert.Empty(Engine.Errors);
