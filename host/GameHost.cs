@@ -1,9 +1,11 @@
 // The start: does the engine's part and no more. It points the game at the server, fills the
 // scene table, makes the Common scene's objects that CommonObjectFind looks up, and runs frames.
-// A typed line taps: it names a public handler of a loaded script (TapButton, AgreeButton, ...).
+// A typed line taps: it names a public handler of a loaded script (TapButton, AgreeButton, ...),
+// with one string argument after a space (TapButton OK).
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -51,16 +53,23 @@ public static class GameHost
         return common;
     }
 
-    /// <summary>Calls the named public handler on the newest loaded script that has it, as its button would.</summary>
+    /// <summary>Calls the named public handler on the newest loaded script that has it, as its button would:
+    /// `Handler` takes no argument, `Handler arg` one string. An exception it throws is logged as the engine does.</summary>
     public static string Tap(string line)
     {
-        string[] parts = line.Trim().Split('.');
+        string[] words = line.Trim().Split(' ', 2);
+        string[] parts = words[0].Split('.');
         string method = parts[parts.Length - 1];
         string script = parts.Length > 1 ? parts[0] : null;
+        Type[] types = words.Length > 1 ? new[] { typeof(string) } : Type.EmptyTypes;
         var target = Engine.LiveBehaviours().LastOrDefault(b =>
-            (script == null || b.GetType().Name == script) && b.GetType().GetMethod(method, Type.EmptyTypes) != null);
+            (script == null || b.GetType().Name == script) && b.GetType().GetMethod(method, types) != null);
         if (target == null) return "no loaded script has a public " + line.Trim();
-        target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
+        try {
+            target.GetType().GetMethod(method, types).Invoke(target, words.Length > 1 ? new object[] { words[1] } : null);
+        } catch (TargetInvocationException e) {
+            Engine.LogException(e.InnerException);
+        }
         return "tapped " + target.GetType().Name + "." + method;
     }
 

@@ -175,7 +175,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void LogException(Exception e)
+        /// <summary>Logs an exception a script threw, as the engine does.</summary>
+        public static void LogException(Exception e)
         {
             Errors.Add(e);
             if (Debug.unityLogger.logEnabled) Console.Error.WriteLine("Exception: " + e);

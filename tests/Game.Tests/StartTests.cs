@@ -42,5 +42,14 @@ public class StartTests
         Assert.True(World.Common.commonParameters.isTutorialTarget);
         for (int i = 1; i <= 5; i++) Assert.StartsWith("01001,-1", PlayerPrefs.GetString("WeaponEdit" + i));
         Assert.False(World.Loaded("TermsOfService"));
+
+        // The battle field is not built here, so this handler throws: logged, and the taps go on.
+        Engine.Step();
+        int errors = Engine.Errors.Count;
+        Assert.Equal("tapped GameScene.DeadlyAttack", GameHost.Tap("GameScene.DeadlyAttack"));
+        Assert.Equal(errors + 1, Engine.Errors.Count);
+        GameHost.Tap("FailedAdsContinue");
+        Assert.Equal("tapped PopupBase.TapButton", GameHost.Tap("TapButton OK"));
+        Assert.Null(World.Popup);
     }
 }
