@@ -86,6 +86,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                     object v = f.GetValue(c);
                     if (v is Object && map.TryGetValue(v, out var mapped)) f.SetValue(c, mapped);
+                    else if (v is Events.UnityEvent) f.SetValue(c, Activator.CreateInstance(v.GetType()));  // its own event: run-time listeners are not serialized
                     else if (v is Object[] array) {
                         var copy = (Object[])array.Clone();
                         for (int i = 0; i < copy.Length; i++) {
@@ -227,14 +228,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = routine.done = true; }
 
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (var c in coroutines) if (c.stack.Contains(routine)) c.done = true;
+            foreach (var c in coroutines) if (c.stack.Contains(routine)) c.stopped = c.done = true;
         }
 
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
+        public void StopAllCoroutines() { foreach (var c in coroutines) c.stopped = c.done = true; }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
@@ -337,7 +338,8 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeTime;
-        internal bool done;
+        /// <summary>A stopped coroutine is done but does not wake those waiting on it, as in the engine.</summary>
+        internal bool done, stopped;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
