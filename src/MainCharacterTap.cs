@@ -19,6 +19,6 @@ public class MainCharacterTap : MonoBehaviour {
 		PlayerPrefs.SetString(CommonDefine.PREFS_LAST_MAIN_CHARACTER_ID, characterId);
 
 		//選んだキャラクターの立ち絵を表示
-		mainCharacterImage.sprite = Resources.Load("PictureBook/Character/c" + characterId + "a", typeof(Sprite)) as Sprite;
+		mainCharacterImage.sprite = Resources.Load(GameDefine.PATH_TO_CHARACTER_STAND + characterId + "a", typeof(Sprite)) as Sprite;
 	}//TapMainCharacter
 }

@@ -23,7 +23,7 @@ public class PictureBookDetailController : MonoBehaviour {
 			break;
 		case MenuDefine.MENU_SCENE_NAME.MenuWeaponGalleryDetail:
 			nameText.text = mstData.mstWeaponPictureBook.Find(data => data.weaponId == MenuParameters.selectWeaponPictureBookId).weaponName;
-			pictureImage.sprite = Resources.Load<Sprite>("Weapon/" + MenuParameters.selectWeaponPictureBookId);
+			pictureImage.sprite = Resources.Load<Sprite>(CommonDefine.WEAPON_PATH + MenuParameters.selectWeaponPictureBookId);
 			break;
 		case MenuDefine.MENU_SCENE_NAME.MenuEnemyGalleryDetail:
 			pictureImage.sprite = Resources.Load<Sprite>("PictureBook/Enemy/" + MenuParameters.selectEnemyPictureBookId);

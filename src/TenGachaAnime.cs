@@ -15,6 +15,6 @@ public class TenGachaAnime : MonoBehaviour
     void Start()
     {
         int index = System.Array.IndexOf(transform.parent.GetComponent<GachaChangeWeaponLevelUpText>().gachaAnimeImage, transform);
-        GetComponent<Image>().sprite = Resources.Load<Sprite>("Weapon/" + MenuParameters.gachaResult2[index]);
+        GetComponent<Image>().sprite = Resources.Load<Sprite>(CommonDefine.WEAPON_PATH + MenuParameters.gachaResult2[index]);
     }
 }
