@@ -93,13 +93,17 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Values()[key] = JsonSerializer.SerializeToElement(value);
-            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-            Directory.CreateDirectory(dir);
+            Save();
+        }
+
+        static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.WriteAllText(path, JsonSerializer.Serialize(values));
         }
 
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
-        public static void DeleteAll() { Values().Clear(); Set("", 0); values.Remove(""); File.WriteAllText(path, "{}"); }
+        public static void DeleteAll() { Values().Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
