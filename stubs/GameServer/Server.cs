@@ -320,8 +320,7 @@ public sealed class Server
         bool clear = Flag(f["clearFlg"]);
         if (p != null)
         {
-            var row = u.Stages.Find(x => x.scenarioId == p.Scenario && x.chapterId == p.Chapter && x.stageId == p.Stage);
-            if (row == null) u.Stages.Add(row = new TblStage { userId = u.Data.userId, scenarioId = p.Scenario, chapterId = p.Chapter, stageId = p.Stage });
+            var row = Stage(u, p.Scenario, p.Chapter, p.Stage);
             var mst = Rows("MstStage").Find(x => Num(x, "scenarioId", 0) == p.Scenario && Num(x, "chapterId", 0) == p.Chapter && Num(x, "stageId", 0) == p.Stage);
             // The character that played, as GameResources picks it: the stage's own one until the stage is cleared, else the main one.
             string charaId = mst != null && row.clearFlg != "1" && Txt(mst, "characterId") != "000" ? Txt(mst, "characterId") : p.Chara ?? "";
@@ -410,13 +409,16 @@ public sealed class Server
         var stageIds = Rows("MstStage").Where(x => Num(x, "scenarioId", 0) == scenarioId && Num(x, "chapterId", 0) == chapterId)
             .Select(x => Num(x, "stageId", 0)).ToList();
         if (stageIds.Count == 0) return BadRequest;  // a chapter with no stages
-        foreach (int stageId in stageIds)
-        {
-            var row = u.Stages.Find(x => x.scenarioId == scenarioId && x.chapterId == chapterId && x.stageId == stageId);
-            if (row == null) u.Stages.Add(row = new TblStage { userId = u.Data.userId, scenarioId = scenarioId, chapterId = chapterId, stageId = stageId });
-            row.clearFlg = "1";
-        }
+        foreach (int stageId in stageIds) Stage(u, scenarioId, chapterId, stageId).clearFlg = "1";
         return null;
+    }
+
+    // The user's row of a stage, made when missing.
+    static TblStage Stage(User u, int scenarioId, int chapterId, int stageId)
+    {
+        var row = u.Stages.Find(x => x.scenarioId == scenarioId && x.chapterId == chapterId && x.stageId == stageId);
+        if (row == null) u.Stages.Add(row = new TblStage { userId = u.Data.userId, scenarioId = scenarioId, chapterId = chapterId, stageId = stageId });
+        return row;
     }
 
     // ---- data: <RowClass>.json, {"rows":[...]}: the master data in <resourcesDir>/Master, the shop and gacha rows in DataDir ----
