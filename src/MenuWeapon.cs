@@ -17,8 +17,8 @@ public class MenuWeapon : SceneBase {
 	void Start () {
         base.Start();
 
-        // With no stage records, the weapon-buy button is disabled and the unlock hint is shown.
-        if (commonObjectFind.commonParameters.userStage.Count == 0)
+        // Until a stage is cleared, the weapon-buy button is disabled and the unlock hint is shown.
+        if (!commonObjectFind.commonParameters.userStage.Exists(x => x.clearFlg == "1"))
         {
             GameObject.Find("WeaponBuy").GetComponent<Button>().interactable = false;
             GameObject.Find("UnlockText").GetComponent<Text>().enabled = true;

@@ -207,8 +207,6 @@ public sealed class Server
         };
         u.Weapons.Add(new TblWeaponPossession { userId = id, weaponId = "01001" });
         Chara(u, "001");
-        // The tutorial stage (0-0-0) sends no result: a player past it holds it as cleared.
-        u.Stages.Add(new TblStage { userId = id, clearFlg = "1" });
         users[id] = u;
         return u;
     }
@@ -332,8 +330,7 @@ public sealed class Server
             {
                 int times = Flag(f["adsFlg"]) ? 2 : 1;  // the ad on the result screen doubles the reward
                 AddCoin(u.Data, Num(mst, "coin", DefaultStageReward) * times);
-                var chara = u.Charas.Find(x => x.charaId == charaId);  // none for a character the player does not hold
-                if (chara != null) chara.exp += Num(mst, "exp", DefaultStageReward) * times;
+                if (charaId != "") Chara(u, charaId).exp += Num(mst, "exp", DefaultStageReward) * times;  // the player keeps the character that played
             }
         }
         // enemyInfo is "enemyId,count|enemyId,count"

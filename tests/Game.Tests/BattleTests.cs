@@ -350,15 +350,15 @@ public class BattleTests
     public void J9_StageResult()
     {
         IMobileSdkAdsUnityPlugin.visibility.Clear();
-        // Stage 1-1-1 has its own character (001): it plays, not the main character chosen (002)
-        var game = Play(1, 1, 1, main: "002");
-        Assert.Equal("001", game.gameResources.characterId);
+        // Stage 2-1-1 has its own character (002), not held yet: it plays, not the main character (001)
+        var game = Play(2, 1, 1);
+        Assert.Equal("002", game.gameResources.characterId);
         int coin = Player.userData.coin;
         // A soldier, once clear of the hero, falls and is hit again while down: its weapon counts one lost
         game.cost = 50;
         game.gameWeaponButtons[0].TapButton();
         var soldier = game.gameSoldiers[0];
-        Engine.Run(3);
+        Assert.True(Engine.RunUntil(() => soldier.transform.position.x > game.mainCharacter.transform.position.x + 1));
         Bite(soldier, soldier.hp);
         Engine.Step();
         Bite(soldier, 1);
@@ -367,7 +367,7 @@ public class BattleTests
         var result = game.gameResult;
         Assert.True(Engine.RunUntil(() => result.nextButton.gameObject.activeSelf));
         Assert.False(IMobileSdkAdsUnityPlugin.visibility[Player.adsId]);  // the banner is hidden
-        Assert.Equal(new[] { "+500", "+100" }, new[] { result.textExp2.text, result.textCoin2.text });
+        Assert.Equal(new[] { "+1,000", "+200" }, new[] { result.textExp2.text, result.textCoin2.text });
         Assert.True(result.rewardButton.gameObject.activeSelf);
 
         // The reward ad doubles the reward; the report says so and the server's reply is applied.
@@ -377,12 +377,12 @@ public class BattleTests
         result.OnTapNext();
         ChangesTo(CommonDefine.SCENE_NAME.Scenario);
         var report = Sent(12);
-        Assert.Equal(new[] { "1", "1", "1", "1", "0", "True", "01001,0,0,1", "" },
+        Assert.Equal(new[] { "1", "1", "1", "1", "0", "True", "01001,0,0,1|04005,1,0,0", "00201,1" },
             new[] { "clearFlg", "mission1", "mission2", "mission3", "continueCount", "adsFlg", "weaponInfo", "enemyInfo" }.Select(k => report[k]));
-        Assert.Equal(coin + 200, Player.userData.coin);
-        Assert.Equal(1000, Player.userCharaPossession.Single(c => c.charaId == "001").exp);
-        Assert.DoesNotContain(Player.userCharaPossession, c => c.charaId == "002");
-        var cleared = Player.userStage.Single(st => st.scenarioId == 1 && st.chapterId == 1 && st.stageId == 1);
+        Assert.Equal(coin + 400, Player.userData.coin);
+        // The player now holds the character that played, with the stage's exp; the main one gets none
+        Assert.Equal((2000, 0), (Player.userCharaPossession.Single(c => c.charaId == "002").exp, Player.userCharaPossession.Single(c => c.charaId == "001").exp));
+        var cleared = Player.userStage.Single(st => st.scenarioId == 2 && st.chapterId == 1 && st.stageId == 1);
         Assert.Equal(new[] { "1", "1", "1", "1" }, new[] { cleared.clearFlg, cleared.mission1, cleared.mission2, cleared.mission3 });
         Assert.Equal(0, PlayerPrefs.GetInt("clearFlg"));
         Assert.Empty(Engine.Errors);

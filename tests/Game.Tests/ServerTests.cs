@@ -109,7 +109,7 @@ public class ServerTests : IDisposable
         Assert.Equal("001", Assert.Single(Params.userCharaPossession).charaId);
         Assert.NotEmpty(Params.userCharaReinforce);
         Assert.All(Params.userCharaReinforce, r => Assert.Equal(("001", 1), (r.charaId, r.level)));
-        Assert.Equal("1", Assert.Single(Params.userStage).clearFlg);
+        Assert.Empty(Params.userStage);
         Assert.False(World.Loaded("Title"));
     }
 

@@ -240,29 +240,39 @@ public class ShopTests
         return content;
     }
 
+    /// <summary>The weapon menu with its weapon-buy button and the unlock hint, as its scene holds them.</summary>
+    static Button WeaponMenu()
+    {
+        GoTo(MenuDefine.MENU_SCENE_NAME.MenuHome);
+        GoTo(MenuDefine.MENU_SCENE_NAME.MenuWeapon);
+        var buy = MenuWorld.Add<Button>(Root, "WeaponBuy");
+        MenuWorld.Button(Kind.SHOP_WEAPON_BUY, buy.gameObject);
+        MenuWorld.Add<Text>(Root, "UnlockText").enabled = false;
+        MenuWorld.Add<MenuWeapon>(Root, "MenuWeapon");
+        Engine.Step();
+        return buy;
+    }
+
     [Fact]
     public void J15_TheWeaponShopListsByKindAndSellsForCoin()
     {
         MenuWorld.Open();
-        // Fresh from the tutorial: the handgun is held, the other weapons wait for a stage cleared
+        // Fresh from the tutorial, and after a stage retired, the shop waits for a stage cleared
+        foreach (string clearFlg in new[] { null, "0", "1" }) {
+            if (clearFlg != null) {
+                Server(NetworkDefine.ACTION_ID_START_STAGE, "scenarioId", "1", "chapterId", "1", "stageId", "1", "charaId", "001");
+                Server(NetworkDefine.ACTION_ID_FINISH_STAGE, "clearFlg", clearFlg);
+            }
+            var buy = WeaponMenu();
+            Assert.Equal((clearFlg == "1", clearFlg != "1"), (buy.interactable, GameObject.Find("UnlockText").GetComponent<Text>().enabled));
+        }
+
+        // The first stage cleared (coin 1,000 + 100): the button opens the shop, the handgun is held
+        GameObject.Find("WeaponBuy").GetComponent<MenuButton>().TapButton();
+        Arrive(MenuDefine.MENU_SCENE_NAME.MenuWeaponBuy);
         var content = ShopScreen();
         World.Settle();
-        var handgun = content.transform.Find("01001");
-        Assert.True(handgun.Find("Mask").gameObject.activeSelf && !handgun.GetComponent<WeaponDetailButton>().sellFlag);
-        content.TapTabButton(2);
-        Engine.Step();
-        Assert.False(content.transform.Find("02001").GetComponent<WeaponDetailButton>().sellFlag);
-
-        // The first stage cleared (coin 1,000 + 100), the shop opened again sells them
-        Server(NetworkDefine.ACTION_ID_START_STAGE, "scenarioId", "1", "chapterId", "1", "stageId", "1", "charaId", "001");
-        Server(NetworkDefine.ACTION_ID_FINISH_STAGE, "clearFlg", "1");
-        var viewport = content.transform.parent;
-        Object.Destroy(content.gameObject);
-        Engine.Step();
-        content = MenuWorld.Add<WeaponContent>(viewport, "Content");
-        MenuWorld.Set(content, "WeaponItemPrefabs", Resources.Load<GameObject>("Menu/WeaponShopItem"));
-        Engine.Step();
-        World.Settle();
+        Assert.True(content.transform.Find("01001").Find("Mask").gameObject.activeSelf);
         content.TapTabButton(2);
         Engine.Step();
         var magnum = content.transform.Find("02001");
