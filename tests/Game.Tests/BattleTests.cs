@@ -202,7 +202,7 @@ public class BattleTests
 
     /// <summary>A registered player holding the loadout's weapons (at the levels given), with the main
     /// character given, starts the saved stage, as the stage decision does: the stage-start request, then the Game scene.</summary>
-    static GameScene Play(int scenario, int chapter, int stage, string loadout = "01001,-1,-1", int level = 1, int exLevel = 1, bool tutorial = false, string main = "001")
+    static GameScene Play(int scenario, int chapter, int stage, string loadout = "01001,-1,-1", int level = 1, int exLevel = 1, bool tutorial = false)
     {
         Open();
         UnityEngine.Networking.UnityWebRequest.exchanged -= Record;
@@ -212,7 +212,7 @@ public class BattleTests
         PlayerPrefs.SetInt("LastChapterNumber", chapter);
         PlayerPrefs.SetInt("LastStageNumber", stage);
         PlayerPrefs.SetString("WeaponEdit1", loadout);
-        PlayerPrefs.SetString("LastMainCharacterId", main);
+        PlayerPrefs.SetString("LastMainCharacterId", "001");
         foreach (var id in loadout.Split(',').Where(id => id != "-1" && !Player.userWeapon.Exists(w => w.weaponId == id))) {
             Player.userWeapon.Add(new TblWeaponPossession { weaponId = id });
         }
@@ -222,7 +222,7 @@ public class BattleTests
         start.SetRequest("scenarioId", scenario);
         start.SetRequest("chapterId", chapter);
         start.SetRequest("stageId", stage);
-        start.SetRequest("charaId", main);
+        start.SetRequest("charaId", "001");
         bool started = Player.isTutorialTarget = tutorial;
         if (!tutorial) World.Script<MenuScene>().PostWebRequest<StartStageAPIData.Response>(start, res => started = res.result);
         Assert.True(Engine.RunUntil(() => started));
