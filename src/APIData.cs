@@ -84,7 +84,7 @@ public abstract class APIData
             
         }
 
-        var request = UnityWebRequest.Post(NetworkDefine.SERVER_URL, form);
+        using var request = UnityWebRequest.Post(NetworkDefine.SERVER_URL, form);
         request.downloadHandler = new DownloadHandlerBuffer();
 
         //通信中
@@ -102,7 +102,7 @@ public abstract class APIData
                 timeoutFlag = true;
             });
 
-        yield return coroutine.MoveNext();
+        yield return coroutine;
         commonObjectFind.connectingAction.DeleteConnectingAPI();
         yield return new WaitForSeconds(0.4f);
         // isConnecting is cleared before the response is handled, so the callbacks below run with
@@ -117,8 +117,8 @@ public abstract class APIData
             yield break;
         }
 
-        // Only network errors are treated as failures. Any other reply is parsed as JSON.
-        if (request.isNetworkError)
+        // Network errors and HTTP error statuses are treated as failures. Any other reply is parsed as JSON.
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log("Post request.isError:" + request.error);
             TimeOutCallback();
@@ -168,6 +168,7 @@ public abstract class APIData
                 TimeoutResultAction();
                 yield break;
             }
+            yield return null;
         }
 
         Debug.Log("IsTimeOut 成功:" + diffTime);

@@ -52,7 +52,13 @@ public class AdsManager : SceneBase
 
     void Update()
     {
-
+        lock (_mainQueue)
+        {
+            while (_mainQueue.Count > 0)
+            {
+                _mainQueue.Dequeue()();
+            }
+        }
     }
 
     void OnDestroy()
@@ -139,7 +145,7 @@ public class AdsManager : SceneBase
     {
         // zoneId can be null here, so the word null is printed instead of a quoted id.
         Debug.LogFormat("Maio.OnFailed({0}, {1})", zoneId == null ? "null" : "'" + zoneId + "'", reason);
-        failedAction();
+        failedAction?.Invoke();
     }
 
 }

@@ -168,7 +168,7 @@ public class CharacterTrainingGridLayout : SceneBase {
         TblCharaReinforce nowLevel = commonObjectFind.GetComponent<CommonParameters> ().userCharaReinforce.Find ((data) => data.reinforceId == reinforceId && data.charaId == characterId);
 
         // 必要経験値取得
-        MstLevelUp mstLevelUp = commonObjectFind.mstData.mstLevelUp.Find ((data) => data.levelUpTblId == mstRein.levelUpTblId && data.nowLevel == nowLevel.level);
+        MstLevelUp mstLevelUp = commonObjectFind.mstData.mstLevelUp.Find ((data) => nowLevel != null && data.levelUpTblId == mstRein.levelUpTblId && data.nowLevel == nowLevel.level);
         if (mstLevelUp == null) {
             Debug.LogError ("エラー：レベルアップテーブルが見つかりませんでした");
             return false;

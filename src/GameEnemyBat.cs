@@ -56,10 +56,11 @@ public class GameEnemyBat : GameEnemyBase
     void UpDown()
     {
         frameCount++;
-        // The counter wraps at 18000 to stay in a float range where adding 1 is exact.
+        // At 18000 the counter steps back one whole sine period (100π frames), so the bob goes on
+        // smoothly and the counter stays in a float range where adding 1 is exact.
         if (frameCount >= 18000)
         {
-            frameCount = 0;
+            frameCount -= 100 * Mathf.PI;
         }
         // Sine amplitude 1 around initialY + 1 keeps y between initialY and initialY + 2.
         Vector3 position = new Vector3(transform.position.x, Mathf.Sin(frameCount * 0.02f) + (initialY + 1.0f), transform.position.z);

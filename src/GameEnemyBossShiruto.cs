@@ -127,7 +127,7 @@ public class GameEnemyBossShiruto : GameEnemyBossBase {
 		gameScene.SetDrawingOrder (gameObjectEffect, -1);
 
 		yield return GameFunction.PlayWaitStartAnimation (animator, "Attack2");
-		while (!GameFunction.IsAnimationFinished (animator, "Attack1")) {
+		while (!GameFunction.IsAnimationFinished (animator, "Attack2")) {
 			yield return null;
 		}
 

@@ -336,7 +336,7 @@ public class GameResources
                 dicGameObjectEnemy.Add(enemyId, gameObjectEnemy);
 
                 //通常
-                if (!dicGameObjectEnemyAttack.ContainsKey(mstEnemy.attackKind) && !mstEnemy.attackKind.Equals(string.Empty))
+                if (!dicGameObjectEnemyAttack.ContainsKey(mstEnemy.attackKind) && !mstEnemy.attackKind.Equals(string.Empty) && !mstEnemy.attackKind.Equals("-"))
                 {
                     var gameObject = Resources.Load("Game/Enemy/AttackEffect/" + mstEnemy.attackKind, typeof(GameObject)) as GameObject;
                     dicGameObjectEnemyAttack.Add(mstEnemy.attackKind, gameObject);

@@ -1389,7 +1389,7 @@ public class GameScene : SceneBase
 	// 兵士を更新する
 	public void UpdateSoldier(int weaponButtonIndex)
 	{
-		GameWeaponButton gameWeaponButton = gameWeaponButtons[weaponButtonIndex];
+		GameWeaponButton gameWeaponButton = System.Array.Find(gameWeaponButtons, button => button.weaponButtonIndex == weaponButtonIndex);
 
 		// 所持金で購入できない場合は処理を行わない
 		if (cost < gameWeaponButton.weaponCost)

@@ -146,7 +146,9 @@ public class GameTutorialController : MonoBehaviour {
 
 		gameEnemyBoss.attack = 60;
 
-		while(isShowPopup) {
+		// The game-over hint waits until the hero has been hit.
+		float hp = gameScene.mainCharacter.hp;
+		while(gameScene.mainCharacter.hp >= hp) {
 
 			yield return null;
 

@@ -57,6 +57,7 @@ public class MenuSceneBase : MonoBehaviour
         {
             if (null == targetObjects[i])
             {
+                initPos.Add(Vector3.zero);
                 continue;
             }
             targetObjects[i].localPosition += initWarp;

@@ -47,8 +47,9 @@ public class TermsOfService : SceneBase
 		for (int i = 0; i < 3; i++) {
 			if(i == 0) {
 				setList.Add("01001");
+			} else {
+				setList.Add("-1");
 			}
-			setList.Add("-1");
 		}
 
 		//武器編成1

@@ -135,6 +135,11 @@ public class TitleScene : SceneBase
     /// <param name="res"></param>
     public void CallbackAddUser(AddUserAPIData.Response res)
     {
+        if (!res.result)
+        {
+            CommonFunction.ErrorCheck(res.errCode);
+            return;
+        }
         commonObjectFind.commonParameters.SetUserDataArrayToList(res.userData, res.userWeapon, res.userCharaPossession, res.userCharaReinforce, res.userStage, res.userEnemy);
         // Saving UserID here makes later taps and launches take the GetUserInfo path.
         PlayerPrefs.SetString("UserID", res.userData.userId);
@@ -202,8 +207,8 @@ public class TitleScene : SceneBase
     /// </summary>
     private void CheckGameClearFlag()
     {
-        // clearFlg is reset only in CallbackFinishStage, so a result whose callback never runs
-        // stays pending for the next launch.
+        // clearFlg is reset only when CallbackFinishStage gets a successful reply, so a result that
+        // is refused, or whose callback never runs, stays pending for the next launch.
         if (PlayerPrefs.GetInt("clearFlg") == 1)
         {
             // API通信処理を行う
@@ -241,11 +246,15 @@ public class TitleScene : SceneBase
     /// <param name="res"></param>
     private void CallbackFinishStage(FinishStageAPIData.Response res)
     {
+        if (!res.result)
+        {
+            return;
+        }
         Debug.Log("ステージ終了成功!");
         // ユーザ情報の更新
         commonObjectFind.commonParameters.userData = res.userData;
 
-        // Cleared only after the server returned a response, so the same result is not sent again
+        // Cleared only after the server accepted the result, so the same result is not sent again
         // on the next launch.
         PlayerPrefs.SetInt("clearFlg", 0);
     }

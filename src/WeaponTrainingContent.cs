@@ -106,6 +106,8 @@ public class WeaponTrainingContent : SceneBase
         {
             // The chosen weapon replaces only the slot being edited; the other slots stay as they
             // were.
+            weaponIdAry = CommonFunction.GetWeaponEdit();
+            weaponEditIndex = MenuParameters.editDetailIndex;
             weaponIdAry[weaponEditIndex] = selectedWeaponId;
 
             WeaponSet();

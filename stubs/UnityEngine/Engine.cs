@@ -49,6 +49,7 @@ namespace UnityEngine
         /// <summary>Runs one frame: Start, Update, coroutines, end of frame.</summary>
         public static void Step()
         {
+            Networking.UnityWebRequest.AwaitReplies(FrameLength);
             Time.frameCount++;
             Time.time += FrameLength;
             foreach (var b in behaviours.ToList()) {

@@ -104,17 +104,19 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>Real HTTP over HttpClient; the request runs on the thread pool and isDone turns true when it ends.</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         /// <summary>Told of every request (url and form) and every reply body, for the start's log.</summary>
         public static event Action<string, IReadOnlyList<KeyValuePair<string, string>>, string> exchanged;
+        static readonly List<Task> unanswered = new List<Task>();
         string url;
         WWWForm form;
         Task task;
         public DownloadHandler downloadHandler { get; set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
         public bool isDone { get { return task != null && task.IsCompleted; } }
 
         public static UnityWebRequest Post(string uri, WWWForm postData) { return new UnityWebRequest { url = uri, form = postData }; }
@@ -126,7 +128,8 @@ namespace UnityEngine.Networking
                     var reply = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                     string body = await reply.Content.ReadAsStringAsync();
                     if (downloadHandler != null) downloadHandler.text = body;
-                    if (!reply.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)reply.StatusCode;
+                    isHttpError = !reply.IsSuccessStatusCode;
+                    if (isHttpError) error = "HTTP/1.1 " + (int)reply.StatusCode;
                     exchanged?.Invoke(url, form.fields, body);
                 } catch (Exception e) {
                     isNetworkError = true;
@@ -134,7 +137,23 @@ namespace UnityEngine.Networking
                     exchanged?.Invoke(url, form.fields, null);
                 }
             });
+            lock (unanswered) unanswered.Add(task);
             return new UnityWebRequestAsyncOperation { task = task };
         }
+
+        /// <summary>While a request is out, a frame lasts up to its length in real time, as the engine's
+        /// frames do, so that a reply comes within the frames a script waits for it.</summary>
+        internal static void AwaitReplies(float seconds)
+        {
+            Task[] open;
+            lock (unanswered) {
+                unanswered.RemoveAll(t => t.IsCompleted);
+                open = unanswered.ToArray();
+            }
+            if (open.Length > 0) Task.WaitAny(open, TimeSpan.FromSeconds(seconds));
+        }
+
+        /// <summary>Nothing native to release here.</summary>
+        public void Dispose() { }
     }
 }

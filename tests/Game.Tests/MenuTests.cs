@@ -43,9 +43,21 @@ public class MenuTests
 
         var title = find.menuSceneTitleManager;
         Assert.Equal("ホーム", title.sceneNameTextLong.text);
+        // the new screen slides in what its list names; an empty entry comes before a live one
+        Transform banner = null;
+        System.Action<string, bool> slides = (scene, loaded) => {
+            if (scene != "MenuOther" || !loaded) return;
+            var screen = GameObject.Find(MenuDefine.MENU_OBJ_SCENE_OBJECTS).GetComponent<MenuSceneBase>();
+            banner = MenuWorld.Child(screen.transform, "Banner").transform;
+            banner.localPosition = new Vector3(5, 6, 0);
+            screen.toRightObject = new List<Transform> { null, banner };
+        };
+        UnityEngine.SceneManagement.SceneManager.sceneChanged += slides;
         MenuWorld.Button(Kind.FOOTER_OTHER).TapButton();
         MenuWorld.Button(Kind.FOOTER_SHOP).TapButton();   // during the change: ignored
         Assert.True(Engine.RunUntil(() => !Params.cantTouch));
+        UnityEngine.SceneManagement.SceneManager.sceneChanged -= slides;
+        Assert.Equal(new Vector3(5, 6, 0), banner.localPosition);
         Assert.Equal(MenuDefine.MENU_SCENE_NAME.MenuOther, Now);
         Assert.True(World.Loaded("MenuOther") && !World.Loaded("MenuHome") && !World.Loaded("MenuShop"));
         Assert.Equal("その他", title.sceneNameTextLong.text);

@@ -191,6 +191,14 @@ public class ServerTests : IDisposable
         Assert.StartsWith("通信エラー", World.PopupText("Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("clearFlg"));
 
+        // the server refuses it: it stays pending too
+        PlayerPrefs.SetString("AuthPass", "not-known");
+        Relaunch();
+        Settle();
+        Assert.False(Last<FinishStageAPIData.Response>(NetworkDefine.ACTION_ID_FINISH_STAGE).reply.result);
+        Assert.Equal(1, PlayerPrefs.GetInt("clearFlg"));
+        PlayerPrefs.SetString("AuthPass", registered.userData.authPass);
+
         Relaunch(false);
         Assert.True(Engine.RunUntil(() => World.Loaded("Title") && Params.isConnecting));
         Assert.Equal(1, PlayerPrefs.GetInt("clearFlg"));
@@ -211,7 +219,7 @@ public class ServerTests : IDisposable
             .Select(s => (s.clearFlg, s.mission1, s.mission2, s.mission3)).Single());
         Assert.Equal(new[] { ("00101", 3), ("00102", 1) }, Params.userEnemy.Select(e => (e.enemyId, e.defeatedCount)).OrderBy(e => e.Item1));
         Assert.Equal(stage.exp, Params.userCharaPossession.Single(c => c.charaId == "001").exp);
-        Assert.Equal(1, Count(NetworkDefine.ACTION_ID_FINISH_STAGE));
+        Assert.Equal(2, Count(NetworkDefine.ACTION_ID_FINISH_STAGE));   // the refused one and the accepted one
     }
 
     // ---- J23: the debug buttons ----
@@ -338,7 +346,7 @@ public class ServerTests : IDisposable
     // ---- the rules the requests rest on: SceneBase.PostWebRequest ----
 
     [Fact]
-    public void UpdateMaintenanceOrNetworkErrorShowsItsPopupAndSkipsTheCallback()
+    public void UpdateMaintenanceNetworkOrHttpErrorShowsItsPopupAndSkipsTheCallback()
     {
         Register();
         var terms = World.Script<TermsOfService>();
@@ -347,6 +355,7 @@ public class ServerTests : IDisposable
             (() => World.Server.MaintenanceEndTime = "2030/01/01 12:00", "メンテナンス中です。\r\n終了予定：2030/01/01 12:00"),
             (() => { World.Server.LatestVersion = "1.0"; World.Server.MaintenanceEndTime = "2030/01/01 12:00"; }, "新しいバージョン（1.0）があります。\r\nアップデートしてください。"),
             (() => NetworkDefine.SERVER_URL = DeadUrl(), "通信エラーが発生しました。\r\n通信環境の良い場所で再度お試しください。"),
+            (() => NetworkDefine.SERVER_URL = url.Replace("Service.php", "Missing.php"), "通信エラーが発生しました。\r\n通信環境の良い場所で再度お試しください。"),
         };
         foreach (var (set, popup) in cases) {
             set();
@@ -362,5 +371,18 @@ public class ServerTests : IDisposable
             World.Server.MaintenanceEndTime = "";
             NetworkDefine.SERVER_URL = url;
         }
+
+        // a server slow to answer: the frames go on while the request waits
+        var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        NetworkDefine.SERVER_URL = "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/spagun/API/Service.php";
+        terms.PostWebRequest<GetUserAPIData.Response>(new GetUserAPIData(), r => { });
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        Engine.Run(2f);
+        Assert.True(clock.Elapsed.TotalSeconds < 10 && Params.isConnecting);
+        silent.Stop();
+        Settle();
+        Assert.StartsWith("通信エラー", World.PopupText("Text"));
+        NetworkDefine.SERVER_URL = url;
     }
 }
