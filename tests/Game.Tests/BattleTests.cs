@@ -108,6 +108,9 @@ public class BattleTests
             Unit<GameEnemyBat>("Game/Enemy/Normal/Bat", "GameEnemy", "ShotPoint"),
             Unit<GameEnemyBossAmudoa>("Game/Enemy/Boss/Amudoa", "GameEnemyBoss", "ShotPoint"),
             Unit<GameEnemyBossBarchof>("Game/Enemy/Boss/Barchof", "GameEnemyBoss", "ShotPoint"),
+            Unit<GameEnemyMoss>("Game/Enemy/Normal/Moss", "GameEnemy", "ShotPoint"),
+            Unit<GameEnemyBossPetro>("Game/Enemy/Boss/Petro", "GameEnemyBoss", "ShotPoint"),
+            Unit<GameEnemyBossShiruto>("Game/Enemy/Boss/Shiruto", "GameEnemyBoss", "ShotPoint"),
             Unit<GameEnemyBossFrog>("Game/Enemy/Boss/Frog", "GameEnemyBoss", "ShotPoint", "TongueMiddle", "TongueTip") }) {
             enemy.shotPoint = Point(enemy, "ShotPoint");
         }
@@ -546,14 +549,28 @@ public class BattleTests
         game.GameClear();
         Assert.Equal(250f, PlayerPrefs.GetFloat("reveivedDamageCount"));
         Assert.Equal("00101,1", PlayerPrefs.GetString("enemyInfo"));
+
+        // Shiruto jumps back at its first knockback; at the next it strikes the front line and
+        // returns once the strike has played out.
+        game = Play(3, 1, 1);
+        Engine.Step();
+        var shiruto = Engine.LiveBehaviours().OfType<GameEnemyBossShiruto>().Single();
+        Shoot(shiruto, shiruto.hpMax / 3, 2);   // Petro stands in front of it
+        Engine.Run(4f);   // it jumps back 20
+        Shoot(shiruto, shiruto.hpMax / 3);
+        Assert.True(Engine.RunUntil(() => Engine.LiveBehaviours().OfType<GameEnemyAttack>().Any(a => a.damageVolume == shiruto.attack * 4)));
+        float x = shiruto.transform.position.x;
+        Engine.Run(0.5f);
+        Assert.Equal(x, shiruto.transform.position.x);
+        Assert.True(Engine.RunUntil(() => shiruto.transform.position.x > x + 10));
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void ClearKinds()
     {
-        // The tutorial: its own stage, character and weapon; the stage boss's fall clears it and
-        // leads straight to the menu, with no report.
+        // The tutorial: its own stage, character and weapon; a hint at each step; the stage boss's
+        // fall clears it and leads straight to the menu, with no report.
         var game = Play(2, 1, 1, tutorial: true);
         Assert.Equal(new[] { 0, 0, 0, 1 }, new[] { game.gameResources.mstStage.scenarioId, game.gameResources.mstStage.chapterId, game.gameResources.mstStage.stageId, game.gameResources.mstStage.clearKind });
         Assert.Equal("001", game.gameResources.characterId);
@@ -561,6 +578,20 @@ public class BattleTests
         World.Popup.TapButton("OK");
         Engine.Step();
         Assert.NotNull(game.gameSoldiers[0]);
+        foreach (var hint in new[] { "一般兵はコスト", "メインキャラが攻撃中", "スキルゲージ", "ボスが存在", "自分のHP", "ボスを倒すか" }) {
+            if (hint == "ボスが存在") Shoot(game.bossEnemy, 1);   // a first shot at the boss
+            if (hint == "自分のHP") {
+                // the boss now hits hard, and this hint waits until the hero is hit
+                Engine.Run(1f);
+                Assert.Null(World.Popup);
+                Assert.Equal(60f, game.bossEnemy.attack);
+                Bite(game.mainCharacter, 10);
+            }
+            Assert.True(Engine.RunUntil(() => World.Popup != null), hint);
+            Assert.StartsWith(hint, World.PopupText("Text"));
+            World.Popup.TapButton("OK");
+            Engine.Step();
+        }
         Shoot(game.bossEnemy, game.bossEnemy.hp);
         ChangesTo(CommonDefine.SCENE_NAME.MenuCommon);
         Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("gameTutorialPlay"), PlayerPrefs.GetInt("clearFlg") });
