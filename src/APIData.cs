@@ -117,7 +117,8 @@ public abstract class APIData
             yield break;
         }
 
-        // Network errors and HTTP error statuses are treated as failures. Any other reply is parsed as JSON.
+        // Network errors and HTTP error statuses are treated as failures. Any other reply is
+        // parsed as JSON.
         if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log("Post request.isError:" + request.error);
